@@ -1,0 +1,14 @@
+using UnityEngine;
+public class Teia : MonoBehaviour
+{
+    /// <summary>
+    /// Start and Update are empty, so this component adds no behaviour.
+    /// </summary>
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
