@@ -211,7 +211,7 @@ public class Board : MonoBehaviour
                 {
                     // The countdown is reloaded before growing, so the next growth waits a whole
                     // new cycle: 2 moves in Casual, 1 in Expert.
-                    MovementsToGrowImp = Main.main.Player.SaveData.Difficulty == SaveManager.Difficulty.Casual ? Board.MovementsToGrowImpCasual : Board.MovementsToGrowImpExpert;
+                    MovementsToGrowImp = Main.main.Player.SaveData.Difficulty == Difficulty.Casual ? Board.MovementsToGrowImpCasual : Board.MovementsToGrowImpExpert;
                     CresceImp();
                 }
             }
@@ -815,7 +815,7 @@ public class Board : MonoBehaviour
             {
                 if (Tabs[x, y].Visible && !Tabs[x, y].TemAlgo() && !Tabs[x,y].Emptyatstart)
                 {
-                    Tabs[x, y].SpawnToken(false);
+                    Tabs[x, y].SpawnToken(false, TipoToken.Token);
                 }
             }
         }
@@ -1626,7 +1626,7 @@ public class Board : MonoBehaviour
     public void StartBoard()
     {
         //basic configuration before starting board
-        MovementsToGrowImp = Main.main.Player.SaveData.Difficulty == SaveManager.Difficulty.Casual ? Board.MovementsToGrowImpCasual : Board.MovementsToGrowImpExpert;
+        MovementsToGrowImp = Main.main.Player.SaveData.Difficulty == Difficulty.Casual ? Board.MovementsToGrowImpCasual : Board.MovementsToGrowImpExpert;
         ResetKeyLocks();
         CreateBorders();
 

@@ -912,7 +912,7 @@ public class BoardTab : MonoBehaviour
 
         // Plain pieces are given their saved colour only when fixed. Otherwise TrocaTipo("") lets
         // the piece choose its type.
-        if (_save.TipoToken == TipoToken.Token && _save.PresoPattern == TO.NoP)
+        if (_save.TipoToken == TipoToken.Token && _save.PresoPattern == TabObstacle.None)
         {
             SpawnToken(false, TipoToken.Token);
             Token.TrocaTipo(_save.Token);
@@ -936,7 +936,7 @@ public class BoardTab : MonoBehaviour
         }
 
         // A trapped piece needs a piece beneath the trap, so one is spawned if none exists yet.
-        if (_save.PresoPattern != TO.NoP)
+        if (_save.PresoPattern != TabObstacle.None)
         {
             if (Token is null)
             {
@@ -1214,7 +1214,7 @@ public class BoardTab : MonoBehaviour
     /// </summary>
     public bool HasObstacle =>
         Token.Info.TipoToken.IsObstacle() ||
-        Token.PresoPattern != TO.NoP;
+        Token.PresoPattern != TabObstacle.None;
     public bool HasObstacleActiveOrIsLocked => Token && !Token.Morrendo && HasObstacle;
 
     /// <summary>

@@ -361,7 +361,7 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         for (var c = 0; c < ToKill.Count; c++)
             {
                 LightningBoltPathScript.LightningPath.List.Add(ToKill[c].gameObject);
-                if (ToKill[c].PresoPattern == Token.ePresoPattern.none) {
+                if (ToKill[c].PresoPattern == TabObstacle.None) {
                     ToKill[c].transform.DOScale(Vector3.one * 1.15f, 0.5f).SetEase(Ease.OutBounce);
                     ToKill[c].transform.DOShakeRotation(0.4f, new Vector3(0, 0, 90), 10, 90).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
                 }
@@ -379,7 +379,7 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
             // Tokens can be destroyed during the two-second wait, so each one is null-checked
             // before it fades. Trapped tokens (any PresoPattern other than none) skip the shake
             // and fade because they are hit through Mata, not faded away.
-            if (ToKill[c] != null && ToKill[c].PresoPattern == Token.ePresoPattern.none) {
+            if (ToKill[c] != null && ToKill[c].PresoPattern == TabObstacle.None) {
                 ToKill[c].FadeOutWithTween(0.5f);
             }
         }

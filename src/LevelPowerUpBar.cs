@@ -103,7 +103,7 @@ public class LevelPowerUpBar : MonoBehaviour
                         case LevelPowerUps.Wand:
                             // && binds tighter than ||, so a token flagged WandWillAffect
                             // qualifies whatever its type or trapped state.
-                            if (TokenEmFoco.Info.TipoToken == TipoToken.Token && TokenEmFoco.PresoPattern == PresoPatternState.None || TokenEmFoco.WandWillAffect)
+                            if (TokenEmFoco.Info.TipoToken == TipoToken.Token && TokenEmFoco.PresoPattern == TabObstacle.None || TokenEmFoco.WandWillAffect)
                             {
                                 TokensAfetados.Add(TokenEmFoco);
 
@@ -115,7 +115,7 @@ public class LevelPowerUpBar : MonoBehaviour
                         case LevelPowerUps.Hammer:
                             // The hammer takes trapped normal tokens, or any token flagged
                             // HammerWillAffectIt.
-                            if (TokenEmFoco.Info.TipoToken == TipoToken.Token && TokenEmFoco.PresoPattern != PresoPatternState.None || TokenEmFoco.HammerWillAffectIt)
+                            if (TokenEmFoco.Info.TipoToken == TipoToken.Token && TokenEmFoco.PresoPattern != TabObstacle.None || TokenEmFoco.HammerWillAffectIt)
                             {
                                 TokensAfetados.Add(TokenEmFoco);
 
@@ -123,7 +123,7 @@ public class LevelPowerUpBar : MonoBehaviour
                             }
                             break;
                         case LevelPowerUps.Trident:
-                            if (TokenEmFoco.Info.TipoToken == TipoToken.Token && TokenEmFoco.PresoPattern == PresoPatternState.None)
+                            if (TokenEmFoco.Info.TipoToken == TipoToken.Token && TokenEmFoco.PresoPattern == TabObstacle.None)
                             {
                                 // Walks the whole grid using the array's own bounds, skipping
                                 // hidden or locked cells and empty cells.

@@ -2,11 +2,7 @@ using UnityEngine;
 using I2.Loc;
 using DarkTonic.MasterAudio;
 using System;
-using SyvoVo.TF;
-using SyvoVo.Firebase.Database;
-using SyvoVo.iOS.FirebaseLogin;
 using UnityEngine.UI;
-using SyvoVo.Notifications;
 using DG.Tweening;
 
 public class MainMenu : MonoBehaviour

@@ -1,0 +1,63 @@
+// Stand-in for TextMesh Pro (TMPro): texts that keep their string, colour and visible characters, and an input field.
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    /// <summary>No layout is done, so a text is always one page.</summary>
+    public class TMP_TextInfo
+    {
+        public int pageCount = 1;
+    }
+
+    public class TMP_Text : Graphic
+    {
+        [SerializeField] string m_text = "";
+        public string text { get => m_text; set => m_text = value; }
+        public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
+        [field: SerializeField] public bool autoSizeTextContainer { get; set; }
+        [field: SerializeField] public int maxVisibleCharacters { get; set; } = 99999;
+        [field: SerializeField] public int pageToDisplay { get; set; } = 1;
+        public TMP_TextInfo textInfo { get; } = new TMP_TextInfo();
+
+        /// <summary>Puts the number into each {0} or {0:format} of the format, as string.Format would.</summary>
+        public void SetText(string format, float arg0)
+            => text = Regex.Replace(format ?? "", @"\{0(?::([^}]*))?\}",
+                m => arg0.ToString(m.Groups[1].Success ? m.Groups[1].Value : null, CultureInfo.InvariantCulture));
+    }
+
+    public class TextMeshPro : TMP_Text { }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TMP_InputField : Selectable
+    {
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+
+        [field: SerializeField] public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        [field: SerializeField] public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        [SerializeField] string m_Text = "";
+
+        /// <summary>A change fires onValueChanged.</summary>
+        public string text
+        {
+            get => m_Text;
+            set
+            {
+                value ??= "";
+                if (value == m_Text) return;
+                m_Text = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public bool isFocused { get; private set; }
+
+        public void ActivateInputField() => isFocused = true;
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityPlayer;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the player's scenes in-process on a temp save folder and drives them with the
+    /// player's own commands. The engine is static, so tests run one at a time.
+    /// </summary>
+    public abstract class PlayerTest : IDisposable
+    {
+        protected readonly string Data = Directory.CreateTempSubdirectory("game").FullName;
+
+        protected void Start(params string[] options) => GamePlayer.Start(options.Concat(new[] { "--data", Data }).ToArray());
+
+        protected string Do(params string[] commands) => string.Concat(commands.Select(GamePlayer.Do));
+
+        /// <summary>From the publisher splash through the splash scene to the main menu.</summary>
+        protected string StartToMenu(params string[] options)
+        {
+            Start(options);
+            return Do("wait 4", "click SplashScreen/MainMenu", "wait 4", "show");
+        }
+
+        /// <summary>A first start that creates a player through the create-player dialog.</summary>
+        protected void NewPlayer(string name)
+        {
+            Do("type formCreatePlayer/edName " + name, "click formCreatePlayer/btOk", "click formGameMode/Ok", "click formDifficulty/Ok", "wait 1");
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            Directory.Delete(Data, true);
+        }
+    }
+}
