@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -17,18 +18,33 @@ namespace UnityPlayer
     {
         public static void Register()
         {
-            SceneManager.Register("publisher", Publisher);
-            SceneManager.Register("splash", Splash);
-            SceneManager.Register("loadingscreen", Loading);
-            SceneManager.Register("mainmenu", MainMenuScene);
-            SceneManager.Register("credits", CreditsScene);
-            SceneManager.Register("paywall", Paywall);
+            Scene("publisher", Publisher);
+            Scene("splash", Splash);
+            Scene("loadingscreen", Loading);
+            Scene("mainmenu", MainMenuScene);
+            Scene("credits", CreditsScene);
+            Scene("paywall", Paywall);
             Resources.Register("Cursor", Engine.Asset(() =>
             {
                 var cursor = Add<GameCursor>("Cursor");
                 cursor.Image = cursor.gameObject.AddComponent<Image>();
                 return cursor.gameObject;
             }));
+        }
+
+        /// <summary>
+        /// Registers a scene. As Unity's scene files do, it holds blank art in every empty
+        /// serialized field, hidden objects included, before any of them wakes.
+        /// </summary>
+        static void Scene(string name, Action build)
+        {
+            SceneManager.Register(name, () =>
+            {
+                build();
+                foreach (var root in Engine.Roots.ToList())
+                    foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
+                        if (component.GetType().Assembly != typeof(GameObject).Assembly) Engine.FillBlanks(component);
+            });
         }
 
         public static GameObject Obj(string name, Component parent = null, bool active = true)
