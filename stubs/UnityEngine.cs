@@ -1279,6 +1279,7 @@ namespace UnityEngine
             EventSystem.current = null;
             DG.Tweening.DOTween.Clear();
             PathologicalGames.PoolManager.Clear();
+            I2.Loc.LocalizationManager.Clear();
             Errors.Clear();
         }
 

@@ -34,10 +34,13 @@ namespace Game.Tests
             Do("type formCreatePlayer/edName " + name, "click formCreatePlayer/btOk", "click formGameMode/Ok", "click formDifficulty/Ok", "wait 1");
         }
 
+        /// <summary>Every test ends with no error logged: an exception in a frame is logged, not thrown.</summary>
         public void Dispose()
         {
+            var errors = Engine.Errors.ToList();
             Engine.Reset();
             Directory.Delete(Data, true);
+            Assert.Empty(errors);
         }
     }
 }
