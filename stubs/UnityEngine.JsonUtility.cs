@@ -90,7 +90,7 @@ namespace UnityEngine
             var fields = new List<FieldInfo>();
             foreach (var t in chain)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && IsSerializable(f.FieldType))
+                    if (Engine.IsSerialized(f) && IsSerializable(f.FieldType))
                         fields.Add(f);
             return fields;
         }
@@ -164,9 +164,7 @@ namespace UnityEngine
                     return "";
                 if (type.IsArray)
                     return Array.CreateInstance(type.GetElementType(), 0);
-                return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? Activator.CreateInstance(type, true)
-                    : RuntimeHelpers.GetUninitializedObject(type);
+                return Engine.New(type);
             }
         }
     }

@@ -1098,10 +1098,10 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         /// <summary>Set by Quit; the player then sends OnApplicationQuit and stops.</summary>
         public static bool QuitRequested;
-        /// <summary>The last URL OpenURL was asked to open (nothing is opened).</summary>
+        /// <summary>The last URL OpenURL was asked to open: it is logged, not opened.</summary>
         public static string LastOpenedURL;
         public static void Quit() => QuitRequested = true;
-        public static void OpenURL(string url) => LastOpenedURL = url;
+        public static void OpenURL(string url) => Debug.Log("[open] " + (LastOpenedURL = url));
     }
 
     /// <summary>Log to standard output; warnings and errors to standard error (and Engine.Errors).</summary>
@@ -1587,7 +1587,7 @@ namespace UnityEngine
 
         static bool IsStub(Type t) => t.Assembly == typeof(Engine).Assembly;
 
-        static bool IsSerialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)
+        internal static bool IsSerialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)
             && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 
         /// <summary>A class Unity serializes inline: [Serializable], not an engine object, not a collection or a system type.</summary>
@@ -1602,7 +1602,7 @@ namespace UnityEngine
                     if (IsSerialized(f)) yield return f;
         }
 
-        static object New(Type t)
+        internal static object New(Type t)
         {
             try { return Activator.CreateInstance(t, true); }
             catch (MissingMethodException) { return RuntimeHelpers.GetUninitializedObject(t); }

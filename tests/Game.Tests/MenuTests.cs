@@ -151,6 +151,8 @@ namespace Game.Tests
             Do("key F12", "wait 1");
             Assert.True(menu == null && MainMenu.instance != null);
             Assert.Contains("Main/BuildInfo/BuildVersion: Save Folder", Do("key LeftControl+LeftAlt+V", "show"));
+            Do("key LeftControl+LeftAlt+S");
+            Assert.Equal(Data, Application.LastOpenedURL);
         }
 
         [Fact]
