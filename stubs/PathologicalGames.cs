@@ -13,7 +13,6 @@ namespace PathologicalGames
         /// <summary>Throws KeyNotFoundException for a pool that was never created.</summary>
         public SpawnPool this[string key] => pools[key];
 
-        public bool ContainsKey(string key) => pools.ContainsKey(key);
 
         internal void Add(SpawnPool pool) => pools[pool.poolName] = pool;
 

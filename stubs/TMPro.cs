@@ -37,10 +37,8 @@ namespace TMPro
     public class TMP_InputField : Selectable
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         [field: SerializeField] public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        [field: SerializeField] public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         [SerializeField] string m_Text = "";
 
         /// <summary>A change fires onValueChanged.</summary>
@@ -56,8 +54,7 @@ namespace TMPro
             }
         }
 
-        public bool isFocused { get; private set; }
 
-        public void ActivateInputField() => isFocused = true;
+        public void ActivateInputField() { }
     }
 }

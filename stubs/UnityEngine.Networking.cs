@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -30,13 +29,9 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-        static int inFlight;
 
         /// <summary>Player hook: URL prefix → replacement, applied when a request is sent.</summary>
         public static Dictionary<string, string> Redirect = new Dictionary<string, string>();
-
-        /// <summary>Player/test hook: requests sent whose reply has not come yet.</summary>
-        public static int InFlight => inFlight;
 
         readonly string url, method, body, contentType;
         Task task;
@@ -67,10 +62,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (task == null)
-            {
-                Interlocked.Increment(ref inFlight);
                 task = Send(Redirected(url));
-            }
             return new UnityWebRequestAsyncOperation(this);
         }
 
@@ -102,10 +94,6 @@ namespace UnityEngine.Networking
             {
                 isNetworkError = true;
                 error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
-            }
-            finally
-            {
-                Interlocked.Decrement(ref inFlight);
             }
         }
 

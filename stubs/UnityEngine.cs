@@ -334,7 +334,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, true, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object => Engine.Find<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Find<T>().ToArray();
     }
 
     public class ScriptableObject : Object
@@ -545,11 +544,6 @@ namespace UnityEngine
             }
             Engine.AddTimer(this, methodName, time, () => m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null));
         }
-
-        public void CancelInvoke() => Engine.timers.RemoveAll(t => t.owner == (Component)this && t.name != null);
-        public void CancelInvoke(string methodName) => Engine.timers.RemoveAll(t => t.owner == (Component)this && t.name == methodName);
-        public bool IsInvoking() => Engine.timers.Exists(t => t.owner == (Component)this && t.name != null);
-        public bool IsInvoking(string methodName) => Engine.timers.Exists(t => t.owner == (Component)this && t.name == methodName);
     }
 
     /// <summary>
@@ -773,7 +767,6 @@ namespace UnityEngine
 
         List<AnimEvent> events = new List<AnimEvent>();
         [NonSerialized] Dictionary<string, object> values = new Dictionary<string, object>();
-        public string LastTrigger { get; private set; }
 
         public void AddEvent(string trigger, float seconds, string message) =>
             events.Add(new AnimEvent { trigger = trigger, seconds = seconds, message = message });
@@ -781,7 +774,6 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             values[name] = true;
-            LastTrigger = name;
             if (!isActiveAndEnabled) return;
             foreach (var e in events.Where(e => e.trigger == name))
                 Engine.AddTimer(this, null, e.seconds, () => { if (isActiveAndEnabled) go.SendMessage(e.message); });
@@ -789,16 +781,12 @@ namespace UnityEngine
 
         public void ResetTrigger(string name) => values.Remove(name);
         public void SetBool(string name, bool value) => values[name] = value;
-        public bool GetBool(string name) => values.TryGetValue(name, out var v) && v is bool b && b;
         public void SetInteger(string name, int value) => values[name] = value;
-        public int GetInteger(string name) => values.TryGetValue(name, out var v) && v is int i ? i : 0;
     }
 
     public class Animation : Behaviour
     {
-        public string LastPlayed { get; private set; }
-        public void CrossFade(string animation) => CrossFade(animation, 0.3f);
-        public void CrossFade(string animation, float fadeLength) => LastPlayed = animation;
+        public void CrossFade(string animation, float fadeLength) { }
     }
 
     // ---------------------------------------------------------------- assets
@@ -826,16 +814,12 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
             new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture ? texture.name : "" };
-
-        /// <summary>Player hook: a blank sprite with that name (the atlases' art).</summary>
-        public static Sprite Blank(string name) => new Sprite { name = name, rect = new Rect(0, 0, 1, 1) };
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
         public TextAsset(byte[] bytes) { data = bytes ?? new byte[0]; }
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
         public byte[] bytes => data;
         public string text => Encoding.UTF8.GetString(data);
         public override string ToString() => text;
@@ -953,25 +937,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitUntil : YieldInstruction
-    {
-        internal readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-    }
-
-    public sealed class WaitWhile : YieldInstruction
-    {
-        internal readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-    }
 
     /// <summary>isDone and progress are virtual so UnityWebRequestAsyncOperation can report its request.</summary>
     public class AsyncOperation : YieldInstruction
@@ -990,7 +956,6 @@ namespace UnityEngine
         /// <summary>FixedUpdate runs once a frame, so its step is the frame's (scaled) step.</summary>
         public static float fixedDeltaTime => (float)Engine.delta;
         public static float time => (float)Engine.time;
-        public static float unscaledTime => (float)Engine.unscaledTime;
         public static float timeScale { get; set; } = 1;
         public static int frameCount => Engine.frame;
     }
@@ -1005,21 +970,18 @@ namespace UnityEngine
         LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt
     }
 
-    /// <summary>Reads what the player queued (Press, Release, Tap, SetMouse, MouseDown, MouseUp, TypeString) before a frame.</summary>
+    /// <summary>Reads what the player queued (Press, Release, SetMouse, MouseDown, MouseUp) before a frame.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), tapped = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
         static Vector3 mouse, lastMouse;
-        static string typed = "";
 
         public static void Press(KeyCode k) { held.Add(k); down.Add(k); }
         public static void Release(KeyCode k) => held.Remove(k);
-        public static void Tap(KeyCode k) { Press(k); tapped.Add(k); }
         public static void SetMouse(Vector3 pos) => mouse = pos;
         public static void MouseDown(int b) { mouseHeld[b] = true; mouseDown[b] = true; }
         public static void MouseUp(int b) { mouseHeld[b] = false; mouseUp[b] = true; }
-        public static void TypeString(string s) => typed += s;
 
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
@@ -1027,7 +989,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int b) => mouseDown[b];
         public static bool GetMouseButtonUp(int b) => mouseUp[b];
         public static Vector3 mousePosition => mouse;
-        public static string inputString => typed;
+        public static string inputString => "";
         public static bool anyKey => held.Count > 0 || mouseHeld.Any(b => b);
         public static bool anyKeyDown => down.Count > 0 || mouseDown.Any(b => b);
         public static bool simulateMouseWithTouches { get; set; } = true;
@@ -1044,12 +1006,9 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             down.Clear();
-            foreach (var k in tapped) held.Remove(k);
-            tapped.Clear();
             Array.Clear(mouseDown);
             Array.Clear(mouseUp);
             lastMouse = mouse;
-            typed = "";
         }
 
         internal static void Clear()
@@ -1550,7 +1509,6 @@ namespace UnityEngine
                 c.wait = y;
                 c.waitFrame = frame;
                 if (y is WaitForSeconds w) c.until = time + w.seconds;
-                else if (y is WaitForSecondsRealtime r) c.until = unscaledTime + r.seconds;
                 return;
             }
         }
@@ -1562,11 +1520,8 @@ namespace UnityEngine
             switch (c.wait)
             {
                 case WaitForSeconds _: return time + 1e-5 >= c.until;
-                case WaitForSecondsRealtime _: return unscaledTime + 1e-5 >= c.until;
                 case Coroutine other: return other.done;
                 case AsyncOperation op: return op.isDone;
-                case WaitUntil u: return u.predicate();
-                case WaitWhile w: return !w.predicate();
                 default: return true;
             }
         }
