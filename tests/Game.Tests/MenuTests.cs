@@ -28,6 +28,7 @@ namespace Game.Tests
             var screen = StartToMenu();
             Assert.Contains("scene: mainmenu", screen);
             Assert.Contains("dialogs: formCreatePlayer", screen);
+            Assert.False(GamePlayer.Find("formCreatePlayer/btCancel").GetComponent<Button>().interactable);
         }
 
         [Fact]
