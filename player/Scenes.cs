@@ -109,8 +109,6 @@ namespace UnityPlayer
             return dialog;
         }
 
-        static Button Child(Component owner, string name) => owner.transform.Find(name).GetComponent<Button>();
-
         static void Publisher()
         {
             var splash = Add<PublisherSplash>("PublisherSplash");

@@ -542,7 +542,7 @@ namespace UnityEngine
                 Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
                 return;
             }
-            Engine.AddTimer(this, methodName, time, () => m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null));
+            Engine.AddTimer(this, time, () => m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null));
         }
     }
 
@@ -776,7 +776,7 @@ namespace UnityEngine
             values[name] = true;
             if (!isActiveAndEnabled) return;
             foreach (var e in events.Where(e => e.trigger == name))
-                Engine.AddTimer(this, null, e.seconds, () => { if (isActiveAndEnabled) go.SendMessage(e.message); });
+                Engine.AddTimer(this, e.seconds, () => { if (isActiveAndEnabled) go.SendMessage(e.message); });
         }
 
         public void ResetTrigger(string name) => values.Remove(name);
@@ -1439,10 +1439,10 @@ namespace UnityEngine
 
         // -------- timers (Invoke, animation events)
 
-        internal sealed class Timer { public Component owner; public string name; public double due; public int frame; public Action act; }
+        internal sealed class Timer { public Component owner; public double due; public int frame; public Action act; }
 
-        internal static void AddTimer(Component owner, string name, float seconds, Action act) =>
-            timers.Add(new Timer { owner = owner, name = name, due = time + seconds, frame = frame, act = act });
+        internal static void AddTimer(Component owner, float seconds, Action act) =>
+            timers.Add(new Timer { owner = owner, due = time + seconds, frame = frame, act = act });
 
         static void RunTimers()
         {
