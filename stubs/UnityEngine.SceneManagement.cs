@@ -11,7 +11,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool IsValid() => buildIndex >= 0;
     }
 
     public static class SceneManager
@@ -22,12 +21,7 @@ namespace UnityEngine.SceneManagement
         static int pending = -1;
 
         /// <summary>Player hook: a scene and the method that builds it; build indices follow registration order.</summary>
-        public static void Register(string name, Action build)
-        {
-            int i = scenes.FindIndex(s => s.name == name);
-            if (i >= 0) scenes[i] = (name, build);
-            else scenes.Add((name, build));
-        }
+        public static void Register(string name, Action build) => scenes.Add((name, build));
 
         public static Scene GetActiveScene() => active;
 
