@@ -22,6 +22,7 @@ namespace UnityPlayer
             Scene("splash", Splash);
             Scene("loadingscreen", Loading);
             Scene("mainmenu", MainMenuScene);
+            Scene("aquarium", AquariumScene);
             Scene("credits", CreditsScene);
             Scene("paywall", Paywall);
             Resources.Register("Cursor", Engine.Asset(() =>

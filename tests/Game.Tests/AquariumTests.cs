@@ -1,0 +1,66 @@
+using TMPro;
+using UnityEngine;
+using UnityPlayer;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class AquariumTests : PlayerTest
+    {
+        string Dialog() => GamePlayer.Find("AquariumDialog/labelDialogText")?.GetComponent<TMP_Text>().text;
+
+        [Fact]
+        public void J6_StoryShowsOnceAndIsSaved_MenuLeadsOn()
+        {
+            StartToMenu();
+            NewPlayer("Ann");
+            Do("click MainMenu/Play", "wait 4");
+            Assert.Equal("Story, part 1.", Dialog());
+            Do("click AquariumDialog", "click AquariumDialog");
+            var label = GamePlayer.Find("AquariumDialog/labelDialogText").GetComponent<TMP_Text>();
+            Assert.Equal("Story, part 2.", label.text);
+            Assert.Equal(label.text.Length, label.maxVisibleCharacters);
+            Do("click AquariumDialog", "wait 2");
+            Assert.Equal("Story, part 3.", Dialog());
+            Do("click AquariumDialog", "wait 1");
+            Assert.Null(Dialog());
+            Assert.Contains("dialog1", Main.main.Player.SaveData.AquariumDialogs);
+
+            Do("click AquariumUI/Menu", "click formMemu/ViewSanctuarium", "wait 1");
+            Assert.True(AquariumUI.instance.HideInterface);
+            Do("click AquariumUI");
+            Assert.False(AquariumUI.instance.HideInterface);
+            Assert.Contains("dialogs: formMemu, formOptions", Do("click AquariumUI/Menu", "click formMemu/Options", "show"));
+            Do("click formOptions/Ok", "click formMemu/MainMenu", "wait 5");
+
+            Start();
+            var again = Do("wait 4", "click SplashScreen/MainMenu", "wait 4", "click MainMenu/Play", "wait 5", "show");
+            Assert.Contains("scene: aquarium\ndialogs: \n", again);
+        }
+
+        [Fact]
+        public void J7_ShopSellsWithCoins_RefusesLockedAndTooDear()
+        {
+            StartToMenu("--debug");
+            NewPlayer("Ann");
+            Do("click MainMenu/Play", "wait 4", "click AquariumDialog", "click AquariumDialog", "wait 2", "click AquariumDialog", "wait 2", "click AquariumDialog", "wait 1");
+            Do("click AquariumUI/btShop", "click slot_Goldfish 2");
+            Assert.Null(GamePlayer.Find("frameShop/Info"));
+
+            Do("key U", "key G", "click Tabs/Decoration", "click slot_WitchStatue 25", "wait 1");
+            Assert.Contains("labelTitle: Witch statue", Do("show"));
+            Do("click frameShop/Info/btBuy");
+            Assert.NotNull(GamePlayer.Find("frameShop/Info/NotEnoughCoins"));
+            Assert.Empty(Main.main.Player.SaveData.BoughtAquariumItems);
+
+            Do("click frameShop/Info/CloseInfo", "wait 1", "click Tabs/Fish", "click slot_Clownfish 6", "wait 1", "click frameShop/Info/btBuy", "wait 0.2");
+            Assert.NotNull(GamePlayer.Find("AquariumItems/Clownfish"));
+            Assert.Equal(1000, Main.main.Player.SaveData.Coins);
+            var after = Do("wait 3", "show");
+            Assert.Contains("AquariumUI/Coins: 700", after);
+            Assert.Contains("AquariumUI/DiamondBar/Diamonds: 10", after);
+            Assert.Contains("labelDialogText: Story, part 8.", after);
+            Assert.Contains("Clownfish", Main.main.Player.SaveData.BoughtAquariumItems);
+        }
+    }
+}
