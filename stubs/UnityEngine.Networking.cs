@@ -13,7 +13,10 @@ namespace UnityEngine.Networking
         public string text { get; internal set; } = "";
     }
 
-    /// <summary>Done when the request has ended, so a coroutine can yield on it.</summary>
+    /// <summary>
+    /// Done when the request has ended, so a coroutine can yield on it. The frame that asks waits
+    /// for the answer (at most the client's timeout), so a run doesn't depend on the network's speed.
+    /// </summary>
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
         readonly UnityWebRequest request;
@@ -23,7 +26,7 @@ namespace UnityEngine.Networking
             this.request = request;
         }
 
-        public override bool isDone => request.isDone;
+        public override bool isDone => request.WaitDone();
     }
 
     public class UnityWebRequest : IDisposable
@@ -58,6 +61,12 @@ namespace UnityEngine.Networking
             new UnityWebRequest(uri, "POST", postData, contentType);
 
         public static UnityWebRequest Put(string uri, string bodyData) => new UnityWebRequest(uri, "PUT", bodyData, "application/octet-stream");
+
+        internal bool WaitDone()
+        {
+            if (task != null) Task.WaitAny(task);
+            return isDone;
+        }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
