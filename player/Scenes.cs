@@ -222,15 +222,30 @@ namespace UnityPlayer
             return book;
         }
 
+        /// <summary>
+        /// The game log: the level picker, the loading notice, and the table (20 rows a page) with
+        /// its page and export buttons.
+        /// </summary>
         static frameLog Log(Component parent)
         {
             var log = Dialog<frameLog>("frameLog", parent);
             log.GameLogs = new GameLogs();
             log.AllLevels = Toggle("AllLevels", log, null, _ => log.ChangeAllLevels());
-            Wire(log, "NextLevel", "PriorLevel");
-            log.btPriorPage = Wire(log, "btPriorPage", log.PriorPage).GetComponent<RectTransform>();
-            log.btNextPage = Wire(log, "btNextPage", log.NextPage).GetComponent<RectTransform>();
-            log.btExportExcel = Wire(log, "btExportExcel", log.ExportToExcel).GetComponent<RectTransform>();
+            log.CanvasGroupLevels = Add<CanvasGroup>("CanvasGroupLevels", log);
+            log.labelLevel = Add<TextMeshProUGUI>("labelLevel", log.CanvasGroupLevels);
+            Wire(log.CanvasGroupLevels, "NextLevel", log.NextLevel);
+            Wire(log.CanvasGroupLevels, "PriorLevel", log.PriorLevel);
+            log.LogLoading = Add<RectTransform>("LogLoading", log);
+            log.labelLoading = Add<TextMeshProUGUI>("labelLoading", log.LogLoading);
+            log.LogValues = Add<CanvasGroup>("LogValues", log);
+            log.labelLogs = Add<TextMeshProUGUI>("labelLogs", log.LogValues);
+            log.labelLogs.overflowMode = TextOverflowModes.Page;
+            log.labelLogs.fontSize = 24;
+            log.labelLogs.rectTransform.sizeDelta = new Vector2(1600, 480);
+            log.labelPage = Add<TextMeshProUGUI>("labelPage", log.LogValues);
+            log.btPriorPage = Wire(log.LogValues, "btPriorPage", log.PriorPage).GetComponent<RectTransform>();
+            log.btNextPage = Wire(log.LogValues, "btNextPage", log.NextPage).GetComponent<RectTransform>();
+            log.btExportExcel = Wire(log.LogValues, "btExportExcel", log.ExportToExcel).GetComponent<RectTransform>();
             return log;
         }
 

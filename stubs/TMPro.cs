@@ -8,7 +8,9 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    /// <summary>No layout is done, so a text is always one page.</summary>
+    public enum TextOverflowModes { Overflow = 0, Page = 5 }
+
+    /// <summary>Filled when read: lines are not wrapped, so only the page count is laid out.</summary>
     public class TMP_TextInfo
     {
         public int pageCount = 1;
@@ -22,7 +24,20 @@ namespace TMPro
         [field: SerializeField] public bool autoSizeTextContainer { get; set; }
         [field: SerializeField] public int maxVisibleCharacters { get; set; } = 99999;
         [field: SerializeField] public int pageToDisplay { get; set; } = 1;
-        public TMP_TextInfo textInfo { get; } = new TMP_TextInfo();
+        [field: SerializeField] public float fontSize { get; set; } = 36;
+        [field: SerializeField] public TextOverflowModes overflowMode { get; set; }
+        readonly TMP_TextInfo info = new TMP_TextInfo();
+
+        /// <summary>In Page mode a page holds as many lines (ends of line or &lt;br&gt;) of fontSize as the rect is high.</summary>
+        public TMP_TextInfo textInfo
+        {
+            get
+            {
+                int lines = Regex.Split((text ?? "").TrimEnd('\n'), "\n|<br>").Length, perPage = Math.Max(1, (int)(rectTransform.sizeDelta.y / fontSize));
+                info.pageCount = overflowMode == TextOverflowModes.Page ? (lines + perPage - 1) / perPage : 1;
+                return info;
+            }
+        }
 
         /// <summary>Puts the number into each {0} or {0:format} of the format, as string.Format would.</summary>
         public void SetText(string format, float arg0)
