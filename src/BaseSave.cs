@@ -34,14 +34,15 @@ public class PlayerDialog
 }
 
 /// <summary>
-/// Not marked Serializable, unlike the other save classes.
+/// One level's record in the player's save.
 /// </summary>
+[Serializable]
 public class LevelInfo
 {
     public int Level;
     public bool Played;
     public bool Completed;
-    public int Movements { get; internal set; }
-    public int Time { get; internal set; }
+    public int Movements;
+    public int Time;
     public Difficulty Difficulty;
 }

@@ -93,6 +93,7 @@ public class Board : MonoBehaviour
     public BoardStatus Status = BoardStatus.bsShowing;
 
     public List<Token> TokenList  = new List<Token>();
+    Coroutine QuedasCombinacoes;
     public List<Token> ImpList    = new List<Token>();
 
     public List<Token> AnimalsItemsList = new List<Token>();
@@ -370,7 +371,7 @@ public class Board : MonoBehaviour
                                                     {
                                                         if (!Tab.UpLeft.Token || Tab.UpLeft.Token.Info.TipoToken != TipoToken.Bigrock_01)
                                                         {
-                                                            if (Tab.UpRight)
+                                                            if (Tab.DownRight)
                                                             {
                                                                 if (!Tab.DownRight.Token || Tab.DownRight.Token.Info.TipoToken != TipoToken.Bigrock_08)
                                                                 {
@@ -534,7 +535,7 @@ public class Board : MonoBehaviour
 
     public void OnDisable()
     {
-        StopCoroutine(CheckQuedasCombinacoes());
+        StopCoroutine(QuedasCombinacoes);
     }
 
     //CHECK
@@ -1635,8 +1636,8 @@ public class Board : MonoBehaviour
         FillWithTokens();
 
         // Start Matching Algorithm
-        StopCoroutine(CheckQuedasCombinacoes());
-        StartCoroutine(CheckQuedasCombinacoes());
+        StopCoroutine(QuedasCombinacoes);
+        QuedasCombinacoes = StartCoroutine(CheckQuedasCombinacoes());
     }
 
     /// <summary>

@@ -94,7 +94,7 @@ public class LevelPowerUpBar : MonoBehaviour
             {
                 TokensAfetados.Clear();
 
-                TokenEmFoco = Board.board.TokenMouseOver;
+                TokenEmFoco = Board.board.TokenEmFoco = Board.board.TokenMouseOver;
 
                 if (TokenEmFoco)
                 {

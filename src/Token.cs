@@ -1871,7 +1871,7 @@ public class Token : MonoBehaviour
 	{
 		foreach (Token item in tokensAMatar)
 		{
-			if (item.Info.TipoToken >= TipoToken.BoardPowerUp_Dynamite && item.Info.TipoToken >= TipoToken.BoardPowerUp_TNTBarrel)
+			if (item.Info.TipoToken >= TipoToken.BoardPowerUp_Dynamite && item.Info.TipoToken <= TipoToken.BoardPowerUp_TNTBarrel)
 			{
 				return true;
 			}

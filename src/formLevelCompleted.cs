@@ -35,7 +35,7 @@ public class formLevelCompleted : MonoBehaviour
         // Captured now, since the coroutine reads it one frame later.
         CurrentLevel = Main.main.Player.SaveData.CurrentLevel;
 
-        StartCoroutine("DoTheMagic", 0.5f);
+        StartCoroutine("DoTheMagic");
         lbRemainingMovements.text = "0";
         lbRemainingTime.text = "00:00";
         lbMovements.text = "0";
