@@ -43,7 +43,7 @@ namespace Game.Tests
         {
             StartToMenu("--debug");
             NewPlayer("Ann");
-            Do("click MainMenu/Play", "wait 4", "click AquariumDialog", "click AquariumDialog", "wait 2", "click AquariumDialog", "wait 2", "click AquariumDialog", "wait 1");
+            ToAquarium();
             Do("click AquariumUI/btShop", "click slot_Goldfish 2");
             Assert.Null(GamePlayer.Find("frameShop/Info"));
 
@@ -61,6 +61,20 @@ namespace Game.Tests
             Assert.Contains("AquariumUI/DiamondBar/Diamonds: 10", after);
             Assert.Contains("labelDialogText: Story, part 8.", after);
             Assert.Contains("Clownfish", Main.main.Player.SaveData.BoughtAquariumItems);
+        }
+
+        [Fact]
+        public void J16_DemoStopsAboveLevel50_BuyOpensThePaywall()
+        {
+            StartToMenu("--debug");
+            NewPlayer("Ann");
+            ToAquarium();
+            Do("key U", "click AquariumUI/btBook", "click frameBook/Tab2", "click Level51", "wait 1");
+            Assert.Contains("dialogs: formDemoEnded", Do("show"));
+            Assert.Equal(51, Main.main.Player.SaveData.CurrentLevel);
+            Assert.False(GamePlayer.Find("CameraLevel"));
+            Assert.Contains("scene: paywall", Do("click formDemoEnded/BuyNow", "wait 5", "show"));
+            Assert.Equal(100, Main.main.Player.SaveData.UnlockedLevel);
         }
     }
 }

@@ -34,6 +34,12 @@ namespace Game.Tests
             Do("type formCreatePlayer/edName " + name, "click formCreatePlayer/btOk", "click formGameMode/Ok", "click formDifficulty/Ok", "wait 1");
         }
 
+        /// <summary>Play in the main menu, through the first story dialog (dialog1 to dialog3) of a new player.</summary>
+        protected void ToAquarium()
+        {
+            Do("click MainMenu/Play", "wait 4", "click AquariumDialog", "click AquariumDialog", "wait 2", "click AquariumDialog", "wait 2", "click AquariumDialog", "wait 1");
+        }
+
         /// <summary>Every test ends with no error logged: an exception in a frame is logged, not thrown.</summary>
         public void Dispose()
         {
