@@ -16,6 +16,19 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject() => PointerOverUI;
         public bool IsPointerOverGameObject(int pointerId) => PointerOverUI;
 
+        /// <summary>
+        /// Player hook: the clicks the player makes, handled in this Update as Unity's input
+        /// module does, after FixedUpdate and before the frame's coroutines.
+        /// </summary>
+        public static readonly System.Collections.Generic.List<System.Action> Clicks = new System.Collections.Generic.List<System.Action>();
+
+        void Update()
+        {
+            var clicks = Clicks.ToArray();
+            Clicks.Clear();
+            foreach (var click in clicks) click();
+        }
+
         void OnEnable() => cur = this;
 
         void OnDisable()

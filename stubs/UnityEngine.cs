@@ -1235,6 +1235,7 @@ namespace UnityEngine
             Application.LastOpenedURL = null;
             Debug.isDebugBuild = false;
             EventSystem.PointerOverUI = false;
+            EventSystem.Clicks.Clear();
             EventSystem.current = null;
             DG.Tweening.DOTween.Clear();
             PathologicalGames.PoolManager.Clear();
