@@ -24,6 +24,8 @@ namespace UnityPlayer
             Scene("mainmenu", MainMenuScene);
             Scene("credits", CreditsScene);
             Scene("paywall", Paywall);
+            Scene("editor", EditorScene);
+            LevelPrefabs();
             Resources.Register("Cursor", Engine.Asset(() =>
             {
                 var cursor = Add<GameCursor>("Cursor");
@@ -138,7 +140,7 @@ namespace UnityPlayer
             main.BuildVersion = Add<TextMeshProUGUI>("BuildVersion", info.transform);
             main.BuildFPS = Add<TextMeshProUGUI>("BuildFPS", info.transform);
             main.GameSpriteAtlas = Atlas("GameSpriteAtlas", main, Sprites.Game);
-            main.LevelSpriteAtlas = Atlas("LevelSpriteAtlas", main, Sprites.Level);
+            main.LevelSpriteAtlas = Atlas("LevelSpriteAtlas", main, Sprites.Level.Concat(Sprites.Tokens).ToArray());
             Add<EventSystem>("EventSystem", main);
 
             var options = Dialog<formOptions>("formOptions", main);

@@ -9,6 +9,9 @@ namespace UnityPlayer
             "flag_spanish", "flag_dutch", "flag_italian", "flag_portuguese"
         };
 
+        /// <summary>The tokens' sprites, one a kind: the editor's AvailableTokens toggles name them.</summary>
+        public static readonly string[] Tokens = { "bat", "cat", "eye", "ghost", "hat", "moon", "potion", "skull" };
+
         public static readonly string[] Level =
         {
             "tile1", "tab_grid", "b1", "b2", "b3", "b4", "b5", "b6", "b7", "b8", "b9", "b10", "b11", "b12",
