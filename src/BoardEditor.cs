@@ -1007,11 +1007,14 @@ public class BoardEditor : MonoBehaviour
     public void LoadAvailableTokens()
     {
         Toggle[] Toggles = AvailableTokens.GetComponentsInChildren<Toggle>();
+        // Each toggle changed here rebuilds the list from the toggles (SetAvailableTokens), so the
+        // loaded names are read from a copy.
+        var loaded = Board.board.Info.AvailableTokens.ToList();
         foreach (var Toggle in Toggles)
         {
             // A token is identified by the name of the sprite on each toggle's Image. The same
             // name has to be used in AvailableTokens and in the saved level.
-            Toggle.isOn = Board.board.Info.AvailableTokens.Contains(Toggle.GetComponent<Image>().sprite.name);
+            Toggle.isOn = loaded.Contains(Toggle.GetComponent<Image>().sprite.name);
         }
 
         labelAvailableTokens.text = "Available Tokens (" + Board.board.Info.AvailableTokens.Count + ")";
