@@ -81,19 +81,26 @@ namespace UnityPlayer
             return board;
         }
 
-        /// <summary>The tutorial: the help bubble (a button that closes it), its arrow, the yes/no answers.</summary>
+        /// <summary>The tutorial: the help bubble with its arrow and yes/no answers, and the bonus power-up bubble.</summary>
         static LevelTutorial Tutorial(LevelUI level)
         {
             var tutorial = Add<LevelTutorial>("LevelTutorial", level);
-            var help = Dialog<formHelp>("formHelp", tutorial);
-            help.gameObject.AddComponent<Button>().onClick.AddPersistentListener(help.CloseHelp);
+            var help = HelpBubble("formHelp", tutorial);
             help.ArrowHelp = Add<ArrowHelp>("ArrowHelp", help, false);
             help.btYesNo = Add<RectTransform>("btYesNo", help);
             Wire(help.btYesNo, "DisableTutorial", help.DisableTutorial);
             Wire(help.btYesNo, "KeepTutorial", help.KeepTutorial);
             tutorial.formHelp = help;
-            tutorial.formHelpBonusPowerup = Dialog<Dialog>("formHelpBonusPowerup", tutorial);
+            tutorial.formHelpBonusPowerup = HelpBubble("formHelpBonusPowerup", tutorial).GetComponent<Dialog>();
             return tutorial;
+        }
+
+        /// <summary>A help bubble: a dialog that a click on it closes.</summary>
+        static formHelp HelpBubble(string name, Component parent)
+        {
+            var help = Dialog<formHelp>(name, parent);
+            help.gameObject.AddComponent<Button>().onClick.AddPersistentListener(help.CloseHelp);
+            return help;
         }
 
         /// <summary>The power-up bar: Wand, Hammer, Whirlpool and Trident, in the order their tutorials unlock them.</summary>
