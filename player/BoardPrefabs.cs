@@ -55,8 +55,18 @@ namespace UnityPlayer
             return go;
         });
 
-        /// <summary>A tab: its collider on the root (on in the editor only); the overlays are blank children of the root.</summary>
-        static GameObject TabPrefab() => Prefab("Tab", null, typeof(BoardTab), typeof(BoxCollider2D));
+        /// <summary>
+        /// A tab: its collider on the root (on in the editor only); the overlays are children of
+        /// the root, each portal's number on its portal sprite, the rest blank.
+        /// </summary>
+        static GameObject TabPrefab() => Prefab("Tab", go =>
+        {
+            var tab = go.GetComponent<BoardTab>();
+            tab.PortalINSprite = Add<SpriteRenderer>("PortalINSprite", tab);
+            tab.PortalInLabel = Add<TextMeshPro>("PortalInLabel", tab.PortalINSprite);
+            tab.PortalOUTSprite = Add<SpriteRenderer>("PortalOUTSprite", tab);
+            tab.PortalOUTLabel = Add<TextMeshPro>("PortalOUTLabel", tab.PortalOUTSprite);
+        }, typeof(BoardTab), typeof(BoxCollider2D));
 
         /// <summary>A token, tagged "Token", with its collider and selection effect on the root and the key's glow as the key's child 0.</summary>
         static GameObject TokenPrefab() => Prefab("Token", go =>
