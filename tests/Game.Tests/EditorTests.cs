@@ -58,9 +58,11 @@ namespace Game.Tests
             Do("click BoardEditor/SaveAs", "click formSave/Buttons/3", "wait 1");
             Assert.True(File.Exists(Path.Combine(Data, "levels", "003Casual.bytes")));
             var saved = Tabs();
+            var tokens = Board.board.Info.AvailableTokens.ToList();
             Assert.Contains("labelLevelName: New", Do("click BoardEditor/btNew", "wait 1", "show"));
             var loaded = Do("click BoardEditor/Load", "click formLoad/Buttons/3", "wait 1", "show");
             Assert.Equal(saved, Tabs());
+            Assert.Equal(tokens, Board.board.Info.AvailableTokens);
             foreach (var label in new[] { "labelLevelName: 3", "Box/labelQtde: x 1", "Token1/labelQtde: x 1", "labelMovimentsLimitValue: 101", "labelBackground: 2" })
                 Assert.Contains(label, loaded);
 
