@@ -30,14 +30,11 @@ namespace UnityPlayer
         /// </summary>
         static void AquariumScene()
         {
-            var board = Add<Board>("Board");
-            board.Info = new BoardInfo();
-            board.Configuration = new BoardConfiguration();
-            board.GoalsLevelItems = new BoardLevelItems();
-
+            var board = BoardRoot(null);
             var aquarium = Add<AquariumUI>("AquariumUI");
             aquarium.Level = Obj("Level", null, false);
             aquarium.CameraLevel = Obj("CameraLevel", aquarium.Level.transform, false);
+            board.LevelUI = LevelStack(aquarium.CameraLevel.transform, aquarium);
             aquarium.CanvasGroupBackground = Add<CanvasGroup>("CanvasGroupBackground");
             aquarium.CanvasGroupBackground.gameObject.AddComponent<Camera>();
             aquarium.CanvasGroupBackground.alpha = 0;
@@ -110,7 +107,8 @@ namespace UnityPlayer
             }
             aquarium.TabDecoration = shop.Tabs[1].GetComponent<RectTransform>();
 
-            PoolManager.Create("Aquarium", Prefab<CoinUse>("CoinUseAquarium"), Prefab<DiamondBonus>("DiamondBonus"));
+            BoardPools("BoardItems");
+            PoolManager.Create("Aquarium", Prefab("CoinUseAquarium", null, typeof(CoinUse)), Prefab("DiamondBonus", null, typeof(SpriteRenderer), typeof(DiamondBonus)));
         }
 
         /// <summary>A text that shows one of the player's values.</summary>
@@ -127,18 +125,6 @@ namespace UnityPlayer
             arrow.gameObject.AddComponent<AnimationUtils>();
             arrow.Animator.AddEvent("Hide", 0.5f, "Disable");
             return arrow;
-        }
-
-        /// <summary>A pool prefab: the component on a root with a SpriteRenderer, and blank art.</summary>
-        static GameObject Prefab<T>(string name) where T : MonoBehaviour
-        {
-            return Engine.Asset(() =>
-            {
-                var component = Add<T>(name);
-                component.gameObject.AddComponent<SpriteRenderer>();
-                Engine.FillBlanks(component);
-                return component.gameObject;
-            });
         }
     }
 }
