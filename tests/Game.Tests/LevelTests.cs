@@ -1,0 +1,96 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityPlayer;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LevelTests : PlayerTest
+    {
+        /// <summary>Play in the aquarium; the tutorial's first question is answered "no more".</summary>
+        string PlayLevel()
+        {
+            var start = Do("click AquariumUI/btPlay", "wait 6", "show");
+            Do("click formHelp/btYesNo/DisableTutorial", "wait 1");
+            return start;
+        }
+
+        /// <summary>One swap, of those the game's own stuck-board check finds, the best by rank.</summary>
+        void Move(Func<ValidMoviment, int> rank)
+        {
+            Do("wait 3");
+            var m = Board.board.ValidMovimentList.OrderByDescending(rank).First();
+            Do($"drag {m.Origem.Coluna} {m.Origem.Linha} {m.Destino.Coluna} {m.Destino.Linha}", "wait 2");
+        }
+
+        bool Open(string dialog) => Dialogs.Modals.Any(d => d.name == dialog);
+
+        [Fact]
+        public void J8_BookStartsAnUnlockedLevelOnly()
+        {
+            StartToMenu();
+            NewPlayer("Ann");
+            ToAquarium();
+            Do("click AquariumUI/btBook", "click Level2", "wait 1");
+            Assert.True(Open("frameBook"));
+            Do("click Level1", "wait 6");
+            Assert.Equal(1, Main.main.Player.SaveData.CurrentLevel);
+            Assert.NotNull(GamePlayer.Find("CameraLevel/LevelUI"));
+            Assert.Equal(BoardStatus.bsPlaying, Board.board.Status);
+        }
+
+        [Fact]
+        public void J9_LevelIsPlayedToTheEnd_ResultKeptAndNextLevelUnlocked()
+        {
+            StartToMenu();
+            NewPlayer("Ann");
+            ToAquarium();
+            var start = PlayLevel();
+            Assert.Contains("LevelGoal(Clone)/labelQtde: 10", start);
+            Assert.Contains(" Box ", start);
+            Do("wait 10");
+            Assert.NotNull(GamePlayer.Find("LevelUI/HintArrow"));
+
+            Move(m => m.QtdeMatch);
+            Assert.Equal(1, Board.board.Statistics.Movements);
+            Assert.True(Board.board.Statistics.Score > 0);
+            for (int i = 0; i < 39 && !Open("formLevelCompleted"); i++) Move(m => m.QtdeMatch + (m.Destino.GoldTile > 0 ? 5 : 0));
+            var done = Do("wait 6", "show");
+            Assert.Contains("dialogs: formLevelCompleted", done);
+            Assert.Contains("formLevelCompleted/lbMovements: " + Board.board.Statistics.MovementsOnLevelCompleted, done);
+
+            Do("click formLevelCompleted/btContinue", "wait 5");
+            Assert.NotNull(GamePlayer.Find("AquariumUI/btPlay"));
+            Assert.Equal(2, Main.main.Player.SaveData.UnlockedLevel);
+            Start();
+            Do("wait 4", "click SplashScreen/MainMenu", "wait 4");
+            Assert.True(Main.main.Player.LevelInfo(1).Completed);
+            Assert.Equal(2, Main.main.Player.SaveData.CurrentLevel);
+        }
+
+        [Fact]
+        public void J10_TimeRunsOut_MoreTimeForDiamondsOrGiveUp()
+        {
+            StartToMenu("--debug");
+            Do("type formCreatePlayer/edName Ann", "click formCreatePlayer/btOk", "click formGameMode/Timed", "click formGameMode/Ok", "click formDifficulty/Ok", "wait 1");
+            ToAquarium();
+            PlayLevel();
+            Move(m => m.QtdeMatch);
+            Do("wait 150");
+            Assert.True(Open("formOutOfTime"));
+            Do("click formOutOfTime/Buy", "wait 1");
+            Assert.NotNull(GamePlayer.Find("formOutOfTime/NeedMoreDiamonds"));
+            Assert.True(Open("formOutOfTime"));
+
+            Do("key D", "click formOutOfTime/Buy", "wait 2");
+            Assert.False(Open("formOutOfTime"));
+            Assert.Equal(80, Main.main.Player.SaveData.Diamonds);
+            Do("wait 25");
+            Assert.False(Open("formOutOfTime"));
+            Do("wait 10", "click formOutOfTime/RestartLevel", "wait 6");
+            Assert.Equal(BoardStatus.bsPlaying, Board.board.Status);
+            Assert.Equal(0, Board.board.Statistics.Movements);
+        }
+    }
+}
