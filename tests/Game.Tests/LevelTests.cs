@@ -24,6 +24,12 @@ namespace Game.Tests
             Do($"drag {m.Origem.Coluna} {m.Origem.Linha} {m.Destino.Coluna} {m.Destino.Linha}", "wait 2");
         }
 
+        /// <summary>Plays the level with the best swaps, golden tiles first, until it is completed (at most 40 moves).</summary>
+        void PlayToTheEnd()
+        {
+            for (int i = 0; i < 40 && !Open("formLevelCompleted"); i++) Move(m => m.QtdeMatch + (m.Destino.GoldTile > 0 ? 5 : 0));
+        }
+
         bool Open(string dialog) => Dialogs.Modals.Any(d => d.name == dialog);
 
         [Fact]
@@ -55,7 +61,7 @@ namespace Game.Tests
             Move(m => m.QtdeMatch);
             Assert.Equal(1, Board.board.Statistics.Movements);
             Assert.True(Board.board.Statistics.Score > 0);
-            for (int i = 0; i < 39 && !Open("formLevelCompleted"); i++) Move(m => m.QtdeMatch + (m.Destino.GoldTile > 0 ? 5 : 0));
+            PlayToTheEnd();
             var done = Do("wait 6", "show");
             Assert.Contains("dialogs: formLevelCompleted", done);
             Assert.Contains("formLevelCompleted/lbMovements: " + Board.board.Statistics.MovementsOnLevelCompleted, done);
@@ -91,6 +97,41 @@ namespace Game.Tests
             Do("wait 10", "click formOutOfTime/RestartLevel", "wait 6");
             Assert.Equal(BoardStatus.bsPlaying, Board.board.Status);
             Assert.Equal(0, Board.board.Statistics.Movements);
+        }
+
+        [Fact]
+        public void J10_MovesRunOut_FiveMoreForDiamonds()
+        {
+            StartToMenu("--debug");
+            NewPlayer("Ann");
+            ToAquarium();
+            PlayLevel();
+            for (int i = 0; i < 50 && !Open("formOutOfMoves"); i++) Move(m => -m.QtdeMatch - (m.Destino.GoldTile > 0 ? 5 : 0));
+            Assert.True(Open("formOutOfMoves"));
+            Assert.Equal(40, Board.board.Statistics.Movements);
+            Do("key D", "click formOutOfMoves/Buy", "wait 2");
+            Assert.False(Open("formOutOfMoves"));
+            Assert.Equal(45, Board.board.Info.MovementsLimit);
+            Move(m => -m.QtdeMatch);
+            Assert.Equal(41, Board.board.Statistics.Movements);
+        }
+
+        [Fact]
+        public void J14_CompletedLevelIsLoggedListedAndExported()
+        {
+            StartToMenu("--logs");
+            NewPlayer("Ann");
+            ToAquarium();
+            PlayLevel();
+            PlayToTheEnd();
+            Do("wait 6", "click formLevelCompleted/btContinue", "wait 5", "click AquariumUI/btBook", "click frameBook/btLogs", "wait 1");
+            var log = GamePlayer.Find("frameLog/LogValues/labelLogs").GetComponent<TMPro.TMP_Text>().text;
+            Assert.Contains("Ann", log);
+            Assert.Contains("1/1", Do("show"));
+            Do("click frameLog/AllLevels", "wait 1", "click btExportExcel");
+            var csv = System.IO.File.ReadAllLines(System.IO.Path.Combine(Data, "logs.csv"));
+            Assert.Equal(2, csv.Length);
+            Assert.Contains("Ann", csv[1]);
         }
     }
 }
