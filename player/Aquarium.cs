@@ -117,14 +117,20 @@ namespace UnityPlayer
             Add<TextMeshProUGUI>(name, parent).gameObject.AddComponent<PlayerLabel>().Info = info;
         }
 
-        /// <summary>A help arrow, hidden at start; its "Hide" clip ends by turning it off.</summary>
+        /// <summary>A help arrow, hidden at start.</summary>
         static ArrowHelp Arrow(string name, Component parent)
         {
             var arrow = Add<ArrowHelp>(name, parent, false);
             arrow.Animator = arrow.gameObject.AddComponent<Animator>();
-            arrow.gameObject.AddComponent<AnimationUtils>();
-            arrow.Animator.AddEvent("Hide", 0.5f, "Disable");
+            HideClip(arrow.Animator);
             return arrow;
+        }
+
+        /// <summary>The animator's "Hide" clip ends by turning its object off (AnimationUtils.Disable).</summary>
+        static void HideClip(Animator animator)
+        {
+            animator.gameObject.AddComponent<AnimationUtils>();
+            animator.AddEvent("Hide", 0.5f, "Disable");
         }
     }
 }

@@ -32,6 +32,7 @@ namespace UnityPlayer
             level.labelNoValidMoves = Add<TextAnimation>("labelNoValidMoves", level, false);
             level.HintArrow = Add<HintArrow>("HintArrow", level, false);
             level.HintArrowPowerUp = Add<Animator>("HintArrowPowerUp", level, false);
+            HideClip(level.HintArrowPowerUp);
             level.PanelMovements = Add<RectTransform>("PanelMovements", level);
             level.MovementsLeftLabel = Add<TextMeshProUGUI>("MovementsLeftLabel", level.PanelMovements);
             level.PanelTime = Add<RectTransform>("PanelTime", level);
@@ -86,7 +87,7 @@ namespace UnityPlayer
         {
             var tutorial = Add<LevelTutorial>("LevelTutorial", level);
             var help = HelpBubble("formHelp", tutorial);
-            help.ArrowHelp = Add<ArrowHelp>("ArrowHelp", help, false);
+            help.ArrowHelp = Arrow("ArrowHelp", help);
             help.btYesNo = Add<RectTransform>("btYesNo", help);
             Wire(help.btYesNo, "DisableTutorial", help.DisableTutorial);
             Wire(help.btYesNo, "KeepTutorial", help.KeepTutorial);

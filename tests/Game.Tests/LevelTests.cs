@@ -55,8 +55,7 @@ namespace Game.Tests
             var start = PlayLevel();
             Assert.Contains("LevelGoal(Clone)/labelQtde: 10", start);
             Assert.Contains(" Box ", start);
-            Do("wait 10");
-            Assert.NotNull(GamePlayer.Find("LevelUI/HintArrow"));
+            Assert.Contains("\nhint: ", Do("wait 10", "show"));
 
             Move(m => m.QtdeMatch);
             Assert.Equal(1, Board.board.Statistics.Movements);

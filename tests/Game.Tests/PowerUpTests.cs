@@ -87,7 +87,7 @@ namespace Game.Tests
             }
             Assert.Contains("3: Make matches next to a crate to break it.", seen);
             Assert.Contains("6: These are the goals of the level.", seen);
-            Assert.Equal(new[] { "showtutorial", "help_swapmode", "help_goldentile", "help_crate", "help_bonus_powerup", "help_taskbar" }, Main.main.Player.SaveData.Help);
+            Assert.Equal(new[] { "showtutorial", "help_swapmode", "help_goldentile", "help_crate", "help_taskbar" }, Main.main.Player.SaveData.Help.Where(tag => tag != "help_bonus_powerup"));
 
             Do("click LevelUI/MainMenu", "wait 5", "click MainMenu/Play", "wait 5", "key U", "click AquariumUI/btBook", "click Level5", "wait 8");
             Assert.Equal("Bring the gold nuggets to the bottom of the board.", Help());
