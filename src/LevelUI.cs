@@ -374,7 +374,7 @@ public class LevelUI : MonoBehaviour
 
     public void Book()
     {
-        Main.main.frameBook.Show();
+        Main.main.frameBook.Show(false);
     }
 
 }

@@ -44,6 +44,12 @@ namespace Game.Tests
             Assert.Equal(1, Main.main.Player.SaveData.CurrentLevel);
             Assert.NotNull(GamePlayer.Find("CameraLevel/LevelUI"));
             Assert.Equal(BoardStatus.bsPlaying, Board.board.Status);
+
+            Do("click formHelp/btYesNo/DisableTutorial", "wait 1");
+            Move(m => m.QtdeMatch);
+            Assert.Equal(1, Board.board.Statistics.Movements);
+            Do("click LevelUI/btBook", "click frameBook/Tab1", "click Level1", "wait 8");
+            Assert.Equal(0, Board.board.Statistics.Movements);
         }
 
         [Fact]
