@@ -60,7 +60,10 @@ namespace Game.Tests
             Assert.Contains("AquariumUI/Coins: 700", after);
             Assert.Contains("AquariumUI/DiamondBar/Diamonds: 10", after);
             Assert.Contains("labelDialogText: Story, part 8.", after);
-            Assert.Contains("Clownfish", Main.main.Player.SaveData.BoughtAquariumItems);
+            Start();
+            Do("wait 4", "click SplashScreen/MainMenu", "wait 4", "click MainMenu/Play", "wait 5");
+            Assert.Equal(new[] { "Clownfish" }, Main.main.Player.SaveData.BoughtAquariumItems);
+            Assert.NotNull(GamePlayer.Find("AquariumItems/Clownfish"));
         }
 
         [Fact]
