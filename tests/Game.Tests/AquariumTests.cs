@@ -41,9 +41,7 @@ namespace Game.Tests
         [Fact]
         public void J7_ShopSellsWithCoins_RefusesLockedAndTooDear()
         {
-            StartToMenu("--debug");
-            NewPlayer("Ann");
-            ToAquarium();
+            NewPlayerInAquarium("--debug");
             Do("click AquariumUI/btShop", "click slot_Goldfish 2");
             Assert.Null(GamePlayer.Find("frameShop/Info"));
 
@@ -69,9 +67,7 @@ namespace Game.Tests
         [Fact]
         public void J16_DemoStopsAboveLevel50_BuyOpensThePaywall()
         {
-            StartToMenu("--debug");
-            NewPlayer("Ann");
-            ToAquarium();
+            NewPlayerInAquarium("--debug");
             Do("key U", "click AquariumUI/btBook", "click frameBook/Tab2", "click Level51", "wait 1");
             Assert.Contains("dialogs: formDemoEnded", Do("show"));
             Assert.Equal(51, Main.main.Player.SaveData.CurrentLevel);

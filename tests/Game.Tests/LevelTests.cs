@@ -16,14 +16,6 @@ namespace Game.Tests
             return start;
         }
 
-        /// <summary>One swap, of those the game's own stuck-board check finds, the best by rank.</summary>
-        void Move(Func<ValidMoviment, int> rank)
-        {
-            Do("wait 3");
-            var m = Board.board.ValidMovimentList.OrderByDescending(rank).First();
-            Do($"drag {m.Origem.Coluna} {m.Origem.Linha} {m.Destino.Coluna} {m.Destino.Linha}", "wait 2");
-        }
-
         /// <summary>Plays the level with the best swaps, golden tiles first, until it is completed (at most 40 moves).</summary>
         void PlayToTheEnd()
         {
@@ -35,9 +27,7 @@ namespace Game.Tests
         [Fact]
         public void J8_BookStartsAnUnlockedLevelOnly()
         {
-            StartToMenu();
-            NewPlayer("Ann");
-            ToAquarium();
+            NewPlayerInAquarium();
             Do("click AquariumUI/btBook", "click Level2", "wait 1");
             Assert.True(Open("frameBook"));
             Do("click Level1", "wait 6");
@@ -55,9 +45,7 @@ namespace Game.Tests
         [Fact]
         public void J9_LevelIsPlayedToTheEnd_ResultKeptAndNextLevelUnlocked()
         {
-            StartToMenu();
-            NewPlayer("Ann");
-            ToAquarium();
+            NewPlayerInAquarium();
             var start = PlayLevel();
             Assert.Contains("LevelGoal(Clone)/labelQtde: 10", start);
             Assert.Contains(" Box ", start);
@@ -107,9 +95,7 @@ namespace Game.Tests
         [Fact]
         public void J10_MovesRunOut_FiveMoreForDiamonds()
         {
-            StartToMenu("--debug");
-            NewPlayer("Ann");
-            ToAquarium();
+            NewPlayerInAquarium("--debug");
             PlayLevel();
             for (int i = 0; i < 50 && !Open("formOutOfMoves"); i++) Move(m => -m.QtdeMatch - (m.Destino.GoldTile > 0 ? 5 : 0));
             Assert.True(Open("formOutOfMoves"));
@@ -124,9 +110,7 @@ namespace Game.Tests
         [Fact]
         public void J14_CompletedLevelIsLoggedListedAndExported()
         {
-            StartToMenu("--logs");
-            NewPlayer("Ann");
-            ToAquarium();
+            NewPlayerInAquarium("--logs");
             PlayLevel();
             PlayToTheEnd();
             Do("wait 6", "click formLevelCompleted/btContinue", "wait 5", "click AquariumUI/btBook", "click frameBook/btLogs", "wait 1");

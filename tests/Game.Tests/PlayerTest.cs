@@ -40,6 +40,22 @@ namespace Game.Tests
             Do("click MainMenu/Play", "wait 4", "click AquariumDialog", "click AquariumDialog", "wait 2", "click AquariumDialog", "wait 2", "click AquariumDialog", "wait 1");
         }
 
+        /// <summary>A new player of a start with these options, in the aquarium after the first story.</summary>
+        protected void NewPlayerInAquarium(params string[] options)
+        {
+            StartToMenu(options);
+            NewPlayer("Ann");
+            ToAquarium();
+        }
+
+        /// <summary>One swap, of those the game's own stuck-board check finds, the best by rank.</summary>
+        protected void Move(Func<ValidMoviment, int> rank)
+        {
+            Do("wait 3");
+            var m = Board.board.ValidMovimentList.OrderByDescending(rank).First();
+            Do($"drag {m.Origem.Coluna} {m.Origem.Linha} {m.Destino.Coluna} {m.Destino.Linha}", "wait 2");
+        }
+
         /// <summary>Every test ends with no error logged: an exception in a frame is logged, not thrown.</summary>
         public void Dispose()
         {

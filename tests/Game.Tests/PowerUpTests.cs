@@ -15,9 +15,7 @@ namespace Game.Tests
         /// <summary>A new player of a debug build, in the aquarium with every level unlocked (U), opening a level from the book.</summary>
         void OpenLevel(int level)
         {
-            StartToMenu("--debug");
-            NewPlayer("Ann");
-            ToAquarium();
+            NewPlayerInAquarium("--debug");
             Do("key U", "click AquariumUI/btBook", "click Level" + level, "wait 6");
         }
 
@@ -66,9 +64,7 @@ namespace Game.Tests
         [Fact]
         public void J12_TutorialOfLevel1InTurn_OtherLevelsTheirs_NoneWithHelpOff()
         {
-            StartToMenu("--debug");
-            NewPlayer("Ann");
-            ToAquarium();
+            NewPlayerInAquarium("--debug");
             Do("click AquariumUI/btPlay", "wait 6");
             Assert.Equal("Do you want to keep seeing the tutorial?", Help());
             Do("click formHelp/btYesNo/KeepTutorial", "wait 3");
@@ -79,9 +75,8 @@ namespace Game.Tests
             var seen = "";
             while (Board.board.Statistics.Movements < 7)
             {
-                Do("wait 3");
-                var m = Board.board.ValidMovimentList.OrderBy(v => v.QtdeMatch).First();
-                Do($"drag {m.Origem.Coluna} {m.Origem.Linha} {m.Destino.Coluna} {m.Destino.Linha}", "wait 3");
+                Move(m => -m.QtdeMatch);
+                Do("wait 1");
                 if (Dialogs.Modals.Any()) seen += Board.board.Statistics.Movements + ": " + Help() + "\n";
                 if (Dialogs.Modals.Any()) Do("click " + Dialogs.Modals[0].name, "wait 2");
             }
