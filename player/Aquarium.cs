@@ -92,7 +92,7 @@ namespace UnityPlayer
                     item.Price = goods.Price;
                     item.DiamondBonus = goods.Bonus;
                     item.UnlockOnLevel = goods.Level;
-                    item.ItemSprite = Sprite.Create(new Texture2D(64, 64) { name = goods.Name }, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f), 100);
+                    item.ItemSprite = BlankSprite(goods.Name, 64);
                     var card = Add<StoreItemCard>(goods.Name, tab.ContentToScroll);
                     card.StoreItem = item;
                     shop.StoreItemCards.Add(card);

@@ -114,8 +114,7 @@ namespace UnityPlayer
             {
                 var powerUp = Add<LevelPowerUp>(power.ToString(), bar);
                 powerUp.PowerUp = power;
-                powerUp.Sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero, 100);
-                powerUp.Sprite.name = sprite;
+                powerUp.Sprite = BlankSprite(sprite);
                 powerUp.DiamondPrice = 10;
                 powerUp.DiamondPrice3 = 25;
                 powerUp.DiamondPrice6 = 45;

@@ -201,6 +201,14 @@ namespace UnityPlayer
             return atlas;
         }
 
+        /// <summary>Blank art: a sprite of that name, size pixels square, with no picture.</summary>
+        static Sprite BlankSprite(string name, int size = 1)
+        {
+            var sprite = Sprite.Create(new Texture2D(size, size), new Rect(0, 0, size, size), new Vector2(0.5f, 0.5f), 100);
+            sprite.name = name;
+            return sprite;
+        }
+
         static Dialog Extras(Component parent)
         {
             var extras = Dialog<formExtras>("formExtras", parent);
