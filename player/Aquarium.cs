@@ -60,6 +60,7 @@ namespace UnityPlayer
             Wire(menu, "MainMenu", aquarium.MainMenu);
             Wire(menu, "ViewSanctuarium", aquarium.ViewSanctuarium);
             aquarium.formMemu = menu;
+            Closer(menu);
 
             var shop = Dialog<frameShop>("frameShop", aquarium);
             aquarium.frameShop = shop;
@@ -69,7 +70,8 @@ namespace UnityPlayer
             shop.Info = Add<CanvasGroup>("Info", shop, false);
             shop.btBuy = Wire(shop.Info, "btBuy", shop.Buy);
             Wire(shop.Info, "CloseInfo", shop.CloseInfo);
-            shop.NotEnoughCoins = Add<CanvasGroup>("NotEnoughCoins", shop.Info, false);
+            shop.NotEnoughCoins = Notice<CanvasGroup>("NotEnoughCoins", shop.Info, "notenoughcoins");
+            Closer(shop);
             shop.ItemImage = Add<Image>("ItemImage", shop.Info);
             shop.labelTitle = Add<TextMeshProUGUI>("labelTitle", shop.Info);
             shop.labelDescription = Add<TextMeshProUGUI>("labelDescription", shop.Info);

@@ -31,9 +31,11 @@ namespace UnityPlayer
             var load = Dialog<EditorLoadLevel>("formLoad", root.transform);
             load.filesindirectory = new string[0];
             editor.formLoad = load.GetComponent<Dialog>();
+            Closer(load);
             var save = Dialog<EditorSaveLevel>("formSave", root.transform);
             save.filesindirectory = new string[0];
             editor.formSave = save.GetComponent<Dialog>();
+            Closer(save);
             editor.frameLog = Log(root.transform);
 
             Wire(editor, "SaveAs", "Load", "Play", "ShowHideAvailableTokens", "ShuffleTokens", "NextBackground", "PriorBackground",

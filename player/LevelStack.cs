@@ -57,12 +57,19 @@ namespace UnityPlayer
             Wire(menu, "RestartLevel", level.RestartLevel);
             if (aquarium) Wire(menu, "BackToAquarium", level.BackToAquarium);
             level.formMenu = menu;
+            Closer(menu);
             var moves = Dialog<formOutOfMoves>("formOutOfMoves", level);
+            moves.NeedMoreDiamonds = Notice<CanvasGroup>("NeedMoreDiamonds", moves, "needmorediamonds");
             level.formNoMovesLeft = DialogOf(moves, Wire(moves, "Buy", moves.Buy), Wire(moves, "RestartLevel", level.RestartLevel));
             var time = Dialog<formOutOfTime>("formOutOfTime", level);
+            time.NeedMoreDiamonds = Notice<CanvasGroup>("NeedMoreDiamonds", time, "needmorediamonds");
             level.formTimeOver = DialogOf(time, Wire(time, "Buy", time.Buy), Wire(time, "RestartLevel", level.RestartLevel));
             level.formBuyPowerUp = Dialog<formBuyPowerUp>("formBuyPowerUp", level);
             Wire(level.formBuyPowerUp, "Buy", "Buy3", "Buy6");
+            level.formBuyPowerUp.NeedMoreCoins = Notice<TextMeshProUGUI>("NeedMoreCoins", level.formBuyPowerUp, "needmorediamonds");
+            level.formBuyPowerUp.NeedMoreCoins3 = Notice<TextMeshProUGUI>("NeedMoreCoins3", level.formBuyPowerUp, "needmorediamonds");
+            level.formBuyPowerUp.NeedMoreCoins6 = Notice<TextMeshProUGUI>("NeedMoreCoins6", level.formBuyPowerUp, "needmorediamonds");
+            Closer(level.formBuyPowerUp);
             // Shown only by code that nothing calls: it stays hidden, or the level never completes.
             level.formPowerUpUnlocked = Dialog<formPowerUpUnlocked>("formPowerUpUnlocked", level);
             level.formPowerUpUnlocked.Arrow = Add<ArrowHelp>("Arrow", level.formPowerUpUnlocked);
@@ -92,7 +99,10 @@ namespace UnityPlayer
             Wire(help.btYesNo, "DisableTutorial", help.DisableTutorial);
             Wire(help.btYesNo, "KeepTutorial", help.KeepTutorial);
             tutorial.formHelp = help;
-            tutorial.formHelpBonusPowerup = HelpBubble("formHelpBonusPowerup", tutorial).GetComponent<Dialog>();
+            var bonus = HelpBubble("formHelpBonusPowerup", tutorial);
+            bonus.labelHelp = Add<TextMeshProUGUI>("labelHelp", bonus);
+            bonus.labelHelp.text = I2.Loc.LocalizationManager.GetTranslation("help_bonus_powerup");
+            tutorial.formHelpBonusPowerup = bonus.GetComponent<Dialog>();
             return tutorial;
         }
 

@@ -112,6 +112,23 @@ namespace UnityPlayer
             return dialog;
         }
 
+        /// <summary>The dialog's close button, also its EscapeButton where it has none.</summary>
+        static Button Closer(Component form, string name = "Close")
+        {
+            var dialog = form.GetComponent<Dialog>();
+            var button = Wire(dialog, name, dialog.Close);
+            if (!dialog.EscapeButton) dialog.EscapeButton = button;
+            return button;
+        }
+
+        /// <summary>A notice, hidden until shown, with the text of its term.</summary>
+        static T Notice<T>(string name, Component parent, string term) where T : Component
+        {
+            var notice = Add<T>(name, parent, false);
+            (notice as TextMeshProUGUI ?? notice.gameObject.AddComponent<TextMeshProUGUI>()).text = I2.Loc.LocalizationManager.GetTranslation(term);
+            return notice;
+        }
+
         static void Publisher()
         {
             var splash = Add<PublisherSplash>("PublisherSplash");
@@ -170,6 +187,7 @@ namespace UnityPlayer
             main.formExtras = Extras(main);
             main.formDemoEnded = Dialog<Dialog>("formDemoEnded", main);
             Wire(main.formDemoEnded, "BuyNow", main.BuyNow);
+            Closer(main.formDemoEnded);
 
             var gameMode = Dialog<formGameMode>("formGameMode", main);
             var modes = Add<ToggleGroup>("ToggleGroup", gameMode);
@@ -186,6 +204,7 @@ namespace UnityPlayer
 
             var restart = Dialog<formRestartGameMode>("GameModeRestart", main);
             main.GameModeRestart = DialogOf(restart, Wire(restart, "RestartLevel", restart.RestartLevel));
+            Closer(restart);
             main.formMoreGamesBigFish = Dialog<Dialog>("formMoreGamesBigFish", main);
             main.frameBook = Book(main);
             main.frameLog = Log(main);
@@ -213,6 +232,7 @@ namespace UnityPlayer
         {
             var extras = Dialog<formExtras>("formExtras", parent);
             Wire(extras, "Credits");
+            Closer(extras);
             return extras.GetComponent<Dialog>();
         }
 
@@ -230,6 +250,7 @@ namespace UnityPlayer
                     Add<LevelButton>("Level" + level, tab.RectTransform).Level = level;
             }
             book.btLogs = Wire(book, "btLogs", book.Logs).GetComponent<RectTransform>();
+            Closer(book);
             return book;
         }
 
@@ -257,6 +278,7 @@ namespace UnityPlayer
             log.btPriorPage = Wire(log.LogValues, "btPriorPage", log.PriorPage).GetComponent<RectTransform>();
             log.btNextPage = Wire(log.LogValues, "btNextPage", log.NextPage).GetComponent<RectTransform>();
             log.btExportExcel = Wire(log.LogValues, "btExportExcel", log.ExportToExcel).GetComponent<RectTransform>();
+            Closer(log);
             return log;
         }
 
@@ -272,6 +294,7 @@ namespace UnityPlayer
             menu.btLevelEditor = Wire(menu, "btLevelEditor", menu.LevelEditor);
 
             menu.formError = Dialog<formError>("formError");
+            Closer(menu.formError);
 
             var players = Dialog<formPlayers>("formPlayers");
             players.ToggleGroup = Add<ToggleGroup>("ToggleGroup", players);
@@ -297,6 +320,7 @@ namespace UnityPlayer
             create.btOk = Wire(create, "btOk", create.Ok);
             Wire(create, "ShowKeyboard");
             menu.formCreatePlayer = DialogOf(create, create.btOk);
+            create.btCancel = Closer(create, "btCancel");
             menu.formExtras = Extras(null);
         }
 

@@ -38,6 +38,14 @@ public class Dialog : MonoBehaviour
     }
 
     /// <summary>
+    /// Closes this dialog; its close and cancel buttons call it.
+    /// </summary>
+    public void Close()
+    {
+        Dialogs.CloseDialog(this);
+    }
+
+    /// <summary>
     /// End of the close animation: hides the object, puts it back where it was first shown, since
     /// the Move close leaves it off screen, then runs OnHide.
     /// </summary>

@@ -47,11 +47,12 @@ namespace Game.Tests
 
             Do("key U", "key G", "click Tabs/Decoration", "click slot_WitchStatue 25", "wait 1");
             Assert.Contains("labelTitle: Witch statue", Do("show"));
-            Do("click frameShop/Info/btBuy");
-            Assert.NotNull(GamePlayer.Find("frameShop/Info/NotEnoughCoins"));
+            Assert.Contains("frameShop/Info/NotEnoughCoins: Not enough coins.", Do("click frameShop/Info/btBuy", "wait 0.5", "show"));
             Assert.Empty(Main.main.Player.SaveData.BoughtAquariumItems);
+            Assert.Contains("dialogs: \n", Do("key Escape", "wait 1", "show"));
+            Assert.Contains("dialogs: \n", Do("click AquariumUI/btShop", "click frameShop/Close", "wait 1", "show"));
 
-            Do("click frameShop/Info/CloseInfo", "wait 1", "click Tabs/Fish", "click slot_Clownfish 6", "wait 1", "click frameShop/Info/btBuy", "wait 0.2");
+            Do("click AquariumUI/btShop", "click slot_Clownfish 6", "wait 1", "click frameShop/Info/btBuy", "wait 0.2");
             Assert.NotNull(GamePlayer.Find("AquariumItems/Clownfish"));
             Assert.Equal(1000, Main.main.Player.SaveData.Coins);
             var after = Do("wait 3", "show");

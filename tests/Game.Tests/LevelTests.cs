@@ -37,7 +37,11 @@ namespace Game.Tests
 
             Do("click formHelp/btYesNo/DisableTutorial", "wait 1");
             Move(m => m.QtdeMatch);
-            Assert.Equal(1, Board.board.Statistics.Movements);
+            Do("click LevelUI/Menu", "click formMenu/Close");
+            Move(m => m.QtdeMatch);
+            Assert.Equal(2, Board.board.Statistics.Movements);
+            Do("click LevelUI/btBook", "key Escape", "wait 1");
+            Assert.False(Open("frameBook"));
             Do("click LevelUI/btBook", "click frameBook/Tab1", "click Level1", "wait 8");
             Assert.Equal(0, Board.board.Statistics.Movements);
         }

@@ -45,6 +45,7 @@ namespace Game.Tests
         {
             StartToMenu();
             Assert.Contains("formError/labelError: Please type a name for the player.", Do("click formCreatePlayer/btOk", "show"));
+            Do("key Escape");
             NewPlayer("Ann");
             Assert.Equal("Ann", Main.main.Player.Name);
             Assert.Contains("\"Name\":\"Ann\"", SavedJson());
@@ -52,6 +53,8 @@ namespace Game.Tests
 
             Do("click MainMenu/Players", "click formPlayers/btNew");
             Assert.Contains("A player named Ann already exists.", Do("type formCreatePlayer/edName Ann", "click formCreatePlayer/btOk", "show"));
+            Assert.Contains("dialogs: formPlayers\n", Do("key Escape", "click formCreatePlayer/btCancel", "wait 1", "show"));
+            Do("click formPlayers/btNew");
             var screen = Do("type formCreatePlayer/edName Bo", "click formCreatePlayer/btOk", "show");
             Assert.Contains("formGameMode", screen.Split('\n')[1]);
             Assert.Equal("Bo", Main.main.Player.Name);
