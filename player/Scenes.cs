@@ -112,13 +112,11 @@ namespace UnityPlayer
             return dialog;
         }
 
-        /// <summary>The dialog's close button, also its EscapeButton where it has none.</summary>
+        /// <summary>The dialog's close button, which is also its EscapeButton (none of these dialogs has another).</summary>
         static Button Closer(Component form, string name = "Close")
         {
             var dialog = form.GetComponent<Dialog>();
-            var button = Wire(dialog, name, dialog.Close);
-            if (!dialog.EscapeButton) dialog.EscapeButton = button;
-            return button;
+            return dialog.EscapeButton = Wire(dialog, name, dialog.Close);
         }
 
         /// <summary>A notice, hidden until shown, with the text of its term.</summary>
