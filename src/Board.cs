@@ -340,8 +340,8 @@ public class Board : MonoBehaviour
     }
 
     /// <summary>
-    /// A big-rock piece breaks with a pulse, a sound and a gold nugget when no matching rock piece
-    /// is found on the checked neighbours. A missing neighbour tab ends the check without breaking.
+    /// A big-rock piece breaks with a pulse, a sound and a gold nugget when none of its eight
+    /// neighbours holds its rock piece. A missing neighbour tab ends the check without breaking.
     /// </summary>
     public void UpdateBigRockBorders()
     {
@@ -371,9 +371,11 @@ public class Board : MonoBehaviour
                                                     {
                                                         if (!Tab.UpLeft.Token || Tab.UpLeft.Token.Info.TipoToken != TipoToken.Bigrock_01)
                                                         {
-                                                            if (Tab.DownRight)
+                                                            if (Tab.DownRight && Tab.UpRight && Tab.DownLeft)
                                                             {
-                                                                if (!Tab.DownRight.Token || Tab.DownRight.Token.Info.TipoToken != TipoToken.Bigrock_08)
+                                                                if ((!Tab.DownRight.Token || Tab.DownRight.Token.Info.TipoToken != TipoToken.Bigrock_08)
+                                                                    && (!Tab.UpRight.Token || Tab.UpRight.Token.Info.TipoToken != TipoToken.Bigrock_03)
+                                                                    && (!Tab.DownLeft.Token || Tab.DownLeft.Token.Info.TipoToken != TipoToken.Bigrock_06))
                                                                 {
                                                                     //ta sozinho!
                                                                     //pulsa...
@@ -482,6 +484,8 @@ public class Board : MonoBehaviour
                 saveCount++;
                 token = RandomToken();
             }
+            if (token && (token.Aparecendo || token.Caindo || token.Info.TipoToken != TipoToken.Token))
+                token = null;
 
             if (token)
             {
@@ -670,7 +674,7 @@ public class Board : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the Began phase is handled. The Moved block is nested inside it, so it never runs.
+    /// Began touches the token under the finger; Moved enters the token it moves onto.
     /// </summary>
     public void CheckTouch(int _Finger, ref Token _TokenTouch)
     {
@@ -692,21 +696,21 @@ public class Board : MonoBehaviour
                     TouchedToken.OnTokenTouch(ref _TokenTouch);
                 }
             }
-            
-            if (Input.GetTouch(_Finger).phase == TouchPhase.Moved)
+        }
+
+        if (Input.GetTouch(_Finger).phase == TouchPhase.Moved)
+        {
+            RayCast = BoardCamera.ScreenPointToRay(Input.GetTouch(_Finger).position + powerupOffset);
+            for (var i = 0; i < Physics2D.GetRayIntersectionNonAlloc(RayCast, ItemsOnMousePos); i++)
             {
-                RayCast = BoardCamera.ScreenPointToRay(Input.GetTouch(_Finger).position + powerupOffset);
-                for (var i = 0; i < Physics2D.GetRayIntersectionNonAlloc(RayCast, ItemsOnMousePos); i++)
+                var item = ItemsOnMousePos[i];
+                if (item.transform.CompareTag("Token"))
                 {
-                    var item = ItemsOnMousePos[i];
-                    if (item.transform.CompareTag("Token"))
+                    TouchedToken = item.transform.GetComponent<Token>();
+                    board.TokenMouseOver = TouchedToken;
+                    if (TouchedToken != _TokenTouch)
                     {
-                        TouchedToken = item.transform.GetComponent<Token>();
-                        board.TokenMouseOver = TouchedToken;
-                        if (TouchedToken != _TokenTouch)
-                        {
-                            TouchedToken.OnTokenTouchEnter(ref _TokenTouch);
-                        }
+                        TouchedToken.OnTokenTouchEnter(ref _TokenTouch);
                     }
                 }
             }
@@ -1746,9 +1750,8 @@ public class Board : MonoBehaviour
             }
         }
         
-        // An unpaired first token is carried off screen and back so it moves with the rest. An
-        // empty list would throw here.
-        if (tokensToShuffle[0].FazendoShuffleCom == null)
+        // An unpaired first token is carried off screen and back so it moves with the rest.
+        if (tokensToShuffle.Count > 0 && tokensToShuffle[0].FazendoShuffleCom == null)
         {
             tokensToShuffle[0].transform.DOMove(new Vector3(1430, 0, 0), 4f).SetDelay(1f).SetRelative().SetLoops(2, LoopType.Yoyo); 
         }

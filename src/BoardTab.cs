@@ -241,8 +241,8 @@ public class BoardTab : MonoBehaviour
 
     /// <summary>
     /// A null sprite, for example an atlas miss, falls back to the tile or grid sprite by
-    /// visibility and records it in CurrentTileSprite. Init later reads that field to pick the
-    /// final sprite.
+    /// visibility and records it in CurrentTileSprite. CreateBorders later reads that field to
+    /// pick the final sprite.
     /// </summary>
     public void SetTabSprite(Sprite sprite)
     {
@@ -958,7 +958,7 @@ public class BoardTab : MonoBehaviour
             Token.Obstacle.sprite = Main.main.LevelSpriteAtlas.GetSprite(_save.Obstacle);
         }
         }
-        SetTabSprite(CurrentTileSprite ? getTileSprite() : Main.main.LevelSpriteAtlas.GetSprite("tab_grid"));
+        SetTabSprite(Visible ? getTileSprite() : Main.main.LevelSpriteAtlas.GetSprite("tab_grid"));
     }
 
     public void Configure()
@@ -1005,9 +1005,8 @@ public class BoardTab : MonoBehaviour
         if (Visible)
         {
             // An exit portal whose source holds a falling piece, or no piece, will be fed through
-            // the portal, so no sideways fill is taken. This reads PortalOrigem with no null
-            // check.
-            if (PortalOUT > 0 && (!PortalOrigem.Token || PortalOrigem.Token.PodeCair()))
+            // the portal, so no sideways fill is taken. An exit with no entry portal feeds nothing.
+            if (PortalOUT > 0 && PortalOrigem && (!PortalOrigem.Token || PortalOrigem.Token.PodeCair()))
             {
                 return false;
 
@@ -1514,6 +1513,7 @@ UpdateColors();
         GoldEffect.gameObject.SetActive(false);
         Grass = false;
         PortalDestino = null;
+        PortalOrigem = null;
         PortalINSprite.gameObject.SetActive(false);
         PortalOUTSprite.gameObject.SetActive(false);
         PortalIN = -1;
@@ -1528,6 +1528,7 @@ UpdateColors();
         border1Sprite.gameObject.SetActive(false);
         border2Sprite.gameObject.SetActive(false);
         border3Sprite.gameObject.SetActive(false);
+        border4Sprite.gameObject.SetActive(false);
     }
 
     public void OnDespawned()

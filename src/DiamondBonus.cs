@@ -20,13 +20,14 @@ public class DiamondBonus : MonoBehaviour
     public static float DiamondsAnimating;
 
     /// <summary>
-    /// Spawns the object but never calls Animate, so it neither adds diamonds nor is despawned
-    /// here.
+    /// A level shows no diamond counter, so the bonus bounces where it is won, adds its diamonds
+    /// and goes back to the pool.
     /// </summary>
     public static void SpawnLevel(Vector3 position, int diamondValue = 10)
     {
         Transform cometa = PoolManager.Pools["BoardItems"].Spawn("DiamondBonus", position, Quaternion.identity, Main.main.CanvasFront.transform);
         DiamondBonus b = cometa.GetComponent<DiamondBonus>();
+        b.Animate(position, position, diamondValue, DiamondBonusPlace.Normal);
     }
 
     public static void SpawnAquarium(Vector3 position, Vector3 destino, int diamondValue = 10)

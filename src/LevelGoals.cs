@@ -36,9 +36,9 @@ public class LevelGoals : MonoBehaviour
         //ativar os goals de itens da fase
         foreach (BoardLevelItem levelItem in Board.board.GoalsLevelItems.Items)
         {
-            // Item goals are added before any board objective and are not limited to three, so
-            // more than the number of LevelStartGoals slots would index past the end.
-            if (levelItem.QtdeTotal > 0)
+            // Item goals are added before any board objective, and like them at most three, one a
+            // LevelStartGoals slot.
+            if (levelItem.QtdeTotal > 0 && totalGoals < 3)
             {
                 LevelGoal itemGoal = ((GameObject)Instantiate(Resources.Load("Prefabs/Level/LevelGoal"), transform)).GetComponent<LevelGoal>();
                 itemGoal.Show(levelItem);

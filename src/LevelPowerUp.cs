@@ -294,12 +294,11 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         // otherwise it keeps its last position.
         if (RectTransformUtility.ScreenPointToWorldPointInRectangle(GameCanvas, eventData.position, eventData.pressEventCamera, out globalMousePos))
         {
-            ItemSpriteRect.position = globalMousePos;
+            ItemSpriteRect.position = globalMousePos + DragOffSet;
         }
 
         Draging = true;
         HideHelp();
-        transform.position += DragOffSet;
     }
 
     public void OnEndDrag(PointerEventData eventData)
@@ -368,17 +367,22 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
             }
 
 
+        // A token matched away during the waits has left the board, or the pool has reused it as
+        // another token: it is not struck.
+        int kind = ToKill.Count > 0 ? ToKill[0].TokenID : -1;
+        bool Gone(Token token) => !token || !token.Anexasdoem || token.TokenID != kind;
+
         yield return new WaitForSeconds(2.0f);
 
         for ( int c = 0; c < ToKill.Count; c++)
         {
+            if (Gone(ToKill[c])) continue;
             PathologicalGames.PoolManager.Pools["BoardItems"].Despawn(
                 PathologicalGames.PoolManager.Pools["BoardItems"].Spawn("WaterBubbleExplode",
                     ToKill[c].transform.position, Quaternion.identity) ,5);
 
-            // Tokens can be destroyed during the two-second wait, so each one is null-checked
-            // before it fades. Trapped tokens (any PresoPattern other than none) skip the shake
-            // and fade because they are hit through Mata, not faded away.
+            // Trapped tokens (any PresoPattern other than none) skip the shake and fade because
+            // they are hit through Mata, not faded away.
             if (ToKill[c] != null && ToKill[c].PresoPattern == TabObstacle.None) {
                 ToKill[c].FadeOutWithTween(0.5f);
             }
@@ -388,10 +392,11 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
         for (int c = 0; c < ToKill.Count; c++)
         {
-            // DOKill stops the endless shake loop started before the strike. The fall block holds
-            // the neighbourhood still briefly while the tokens are killed.
+            // DOKill stops the endless shake loop started before the strike, on a gone token too.
+            // The fall block holds the neighbourhood still briefly while the tokens are killed.
+            if (ToKill[c]) ToKill[c].transform.DOKill();
+            if (Gone(ToKill[c])) continue;
             ToKill[c].Anexasdoem.FallBlockedTickCount = 0.5f;
-            ToKill[c].transform.DOKill();
             if (!ToKill[c].CheckTokenAndTabObstacle(0)){
                 if (ToKill[c].Mata(1,true,false,0)){
                     ToKill[c].CheckGoldTileObjectiveParticleAnexadoLaterais(true,false,0);

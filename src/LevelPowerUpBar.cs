@@ -148,10 +148,11 @@ public class LevelPowerUpBar : MonoBehaviour
                                 //Shuffle
                                 GameUtils.Shuffle(TokensAfetados, new System.Random((int)Time.time));
                                 //Garantee target is shown as last
+                                TokensAfetados.Remove(TokenEmFoco);
                                 if (!TokensAfetados.Contains(TokenEmFoco))
                                 {
-                                    // The target is appended only if the grid scan missed it, for
-                                    // example when its cell counts as invisible or locked.
+                                    // Wherever the shuffle put it, or if the grid scan missed it
+                                    // (its cell counts as invisible or locked), the target goes last.
                                     TokensAfetados.Add(TokenEmFoco);
                                 }
                             }

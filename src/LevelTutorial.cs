@@ -65,7 +65,7 @@ public class LevelTutorial : MonoBehaviour
                                 {
                                     if (TemBonusPowerUp > 0)
                                     {
-                                        TemBonusPowerUp -= Time.fixedDeltaTime;
+                                        TemBonusPowerUp -= Time.deltaTime;
 
                                         // The hint fires once, on the frame the countdown crosses
                                         // below zero, and only if its tag was never recorded.
@@ -329,15 +329,16 @@ public class LevelTutorial : MonoBehaviour
                                 }
 
                             }
+
+                            // ================================================
+
+                            // A power-up unlocks, help on or off, once no dialog or hint is open.
+                            if (CheckUnlockedPowerups()) return;
                         }
                     }
                 }
             }
         }
-
-        // ================================================
-
-        if (CheckUnlockedPowerups()) return;
     }
 
     private bool CheckUnlockedPowerups()

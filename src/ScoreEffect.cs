@@ -55,7 +55,7 @@ public class ScoreEffect : MonoBehaviour {
 
     void Animate(float score, float BonusMultiplier)
     {
-        label.text = "+" + (score * BonusMultiplier);
+        label.text = "+" + (int)(score * BonusMultiplier);
         label.transform.localScale = new Vector3(0, 0, 1);
         // A reused instance was faded to 0 last time, so alpha must be restored before the
         // fade-in.

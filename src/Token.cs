@@ -779,8 +779,8 @@ public class Token : MonoBehaviour
 		Board.board.TokenList.Remove(this);
 		Board.board.ImpList.Remove(this);
 		Board.board.AnimalsItemsList.Remove(this);
-		// Level items are counted here, but Init adds only plain tokens to TotalTokensLivres.
-		if (Info.TipoToken == TipoToken.Token || Info.TipoToken == TipoToken.LevelItem)
+		// Only plain tokens are counted, as Init adds only them to TotalTokensLivres.
+		if (Info.TipoToken == TipoToken.Token)
 		{
 			Board.board.TotalTokensLivres--;
 		}
@@ -1038,7 +1038,7 @@ public class Token : MonoBehaviour
 		CheckCombinandoCom();
 		FazendoSwapCom.CheckCombinandoCom();
 		DOTween.Kill(transform, complete: true);
-		DOTween.Kill(FazendoSwapCom, complete: true);
+		DOTween.Kill(FazendoSwapCom.transform, complete: true);
 		if (CombinandoComTotal == 0 && FazendoSwapCom.CombinandoComTotal == 0)
 		{
 			if (Info.IsOnboardPowerUp)

@@ -43,6 +43,7 @@ namespace Game.Tests
                 Do("click Tools/" + tool, $"tap {c} {l}");
                 Assert.Contains(holds, Tab(c, l));
             }
+            Do("click EditorLevelItems/Content/btLevelItem[2]", "tap 9 5", "click EditorLevelItems/Content/btLevelItem[3]", "tap 10 5", "click EditorLevelItems/Content/btLevelItem[4]", "tap 11 5");
             Do("click EditorLevelItems/Content/btLevelItem[1]", "tap 7 5", "click Tools/CreateTab", "tap 8 6", "key Alpha2", "tap 12 10 right", "click Tools/Box", "tap 6 2 right");
             Assert.StartsWith("LevelItem", Tab(7, 5));
             Assert.Contains("Bigrock_01", Tab(9, 7));
@@ -72,6 +73,7 @@ namespace Game.Tests
 
             Assert.Contains("CameraLevel/LevelUI/labelLevel: 4", Do("click BoardEditor/Play", "wait 8", "show"));
             Assert.Equal(BoardStatus.bsPlaying, Board.board.Status);
+            Assert.Equal(3, LevelUI.instance.LevelGoals.Goals.Count);
             Assert.Contains("BoardEditor/labelLevelName: 4", Do("click LevelUI/btBackToEditor", "wait 4", "show"));
             Assert.True(Board.board.EditorMode);
         }
