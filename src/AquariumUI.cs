@@ -245,11 +245,11 @@ public class AquariumUI : MonoBehaviour
         {
             if (Main.main.Player.SaveData.NeedShowEnd)
             {
-                // The flag is cleared here whether or not CheckDialog shows anything, so this
-                // check runs once per setting of the flag.
-                Main.main.Player.SaveData.NeedShowEnd = false;
+                // The flag is cleared once the free-play help shows; while another dialog is open
+                // the check is retried on a later Update.
                 CheckDialog("help_freeplay", new string[] { "help_freeplay" }, () =>
                 {
+                    Main.main.Player.SaveData.NeedShowEnd = false;
                     ArrowHelp.Show(btBook.transform.position.Translate(0, -150, 0), ArrowDirection.Up);
                 }, () =>
                 {

@@ -143,7 +143,8 @@ public class EditorBoardGoals : MonoBehaviour
 
     /// <summary>
     /// Each widget gets the loaded config object of its type, so later edits change
-    /// Board.board.Goals directly. Types missing from the loaded goals keep their previous config.
+    /// Board.board.Goals directly. Types missing from the loaded goals get a new config with no
+    /// count.
     /// </summary>
     public void UpdateGoalsAfterLoading()
     {
@@ -151,10 +152,7 @@ public class EditorBoardGoals : MonoBehaviour
         {
             var bg = BoardGoals[i];
             var goalConfig = Board.board.Goals.FirstOrDefault(g => g.GoalType == bg.Config.GoalType);
-            if (goalConfig != null)
-            {
-                BoardGoals[i].Config = goalConfig;
-            }
+            BoardGoals[i].Config = goalConfig ?? new EditorBoardGoalConfig { GoalType = bg.Config.GoalType };
         }
     }
 

@@ -12,6 +12,7 @@ public class Credits : MonoBehaviour
     public SpriteRenderer LogoGroup;
     public SpriteRenderer LogoFrame;
     public int MaxY;
+    Tween Timer;
     
     // Use this for initialization
     void Start()
@@ -24,7 +25,7 @@ public class Credits : MonoBehaviour
         // matches that delay plus duration.
         Scroll.DOAnchorPos(new Vector3(0, MaxY), CreditsTime).SetEase(Ease.Linear).SetDelay(0.5f);
         
-        DOVirtual.DelayedCall(CreditsTime + 0.5f, () => {
+        Timer = DOVirtual.DelayedCall(CreditsTime + 0.5f, () => {
             Completed();
         });
 
@@ -37,11 +38,12 @@ public class Credits : MonoBehaviour
     void Update()
     {
         // A click skips the credits unless a load is already running, so a scene is not requested
-        // twice.
+        // twice; the timer's call is dropped for the same reason.
         if(Input.GetMouseButtonUp(0))
         {
             if(!LoadingScreen.LoadingNow)
             {
+                Timer.Kill();
                 Completed();
             }
         }

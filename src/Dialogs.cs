@@ -40,6 +40,9 @@ public static class Dialogs
         {
             Modals.Add(_dialog);
 
+            // Completes a close still running first: its end hides the dialog and puts it back in
+            // place, so it can neither hide the dialog again nor leave the show a wrong target.
+            _dialog.transform.DOKill(true);
             _dialog.gameObject.SetActive(true);
             MasterAudio.PlaySound("sfx_frame_show", 1, null, Delay);
 
@@ -71,10 +74,7 @@ public static class Dialogs
                         // Starts 1000 units lower and moves back to its stored position.
                         _dialog.transform.Translate(0, -1000, 0);
 
-                        // Completes any running tween first so a leftover close move does not
-                        // fight the new show move.
-                        _dialog.transform.DOKill(true);
-                        _dialog.transform.DOMove(target, .5f).
+                        _dialog.transform.DOMove(target, .5f).SetDelay(Delay).
                             SetEase(Ease.OutBack).OnComplete(() =>
                         {
                             _dialog.AfterShow?.Invoke();

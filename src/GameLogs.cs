@@ -41,7 +41,7 @@ public class GameLogs
         foreach (var glog in GameLogsList)
         {
             t += string.Format("{0}{1}{2}{3}{4}{5}{6}{7}{8}{9}\n",
-                FormatString(glog.GameVersion.Replace(" Bet", "")),
+                FormatString(glog.GameVersion.Replace(" Beta", "")),
                 FormatString(glog.Level, 10),
                 FormatString(glog.UserName, 10),
                 FormatString(glog.GameMode, 12),
@@ -66,7 +66,7 @@ public class GameLogs
         foreach (var glog in GameLogsList)
         {
             csv += string.Format("{0};{1};{2};{3};{4};{5};{6};{7};{8};{9}\n",
-                glog.GameVersion.Replace(" Bet", ""),
+                glog.GameVersion.Replace(" Beta", ""),
                 glog.Level,
                 glog.UserName,
                 glog.GameMode,

@@ -39,12 +39,13 @@ public class LoadingScreen : MonoBehaviour
 
     public void ExitNow()
     {
+        // The reset comes first, so the UI stays blocked for half a second of the switch.
+        Main.main.BlockedUITickCount = 0;
         Main.main.BlockedUITickCount = 0.5f;
         LoadingNow = false;
         async.allowSceneActivation = true;
         Main.main.FadeOutBlack();
         Dialogs.CloseModals();
-        Main.main.BlockedUITickCount = 0;
     }
 
 	private System.Collections.IEnumerator LoadScene() {

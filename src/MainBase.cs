@@ -722,7 +722,7 @@ public class MainBase : MonoBehaviour
         BlackFront.gameObject.SetActive(true);
         // Starts transparent so the fade always runs the full 0.5 seconds.
         BlackFront.color = new Color(1, 1, 1, 0);
-        BlackFront.DOFade(1f, 0.5f).OnComplete(() =>
+        BlackFront.DOFade(_Alpha, 0.5f).OnComplete(() =>
         {
             _OnComplete?.Invoke();
             // Callback runs before the loading screen scene is loaded.

@@ -54,10 +54,12 @@ public class PublisherSplash : MonoBehaviour
         {
             WWW www = new WWW(Splash1File);
             yield return www;
+            Texture2D texture = www.texture;
+            www.Dispose();
 
-            if (www.texture)
+            if (texture)
             {
-                Splash1 = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 1.0f);
+                Splash1 = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 1.0f);
             }
         }
         else
@@ -81,10 +83,12 @@ public class PublisherSplash : MonoBehaviour
         {
             WWW www = new WWW(Splash2File);
             yield return www;
+            Texture2D texture = www.texture;
+            www.Dispose();
 
-            if (www.texture)
+            if (texture)
             {
-                Splash2 = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 1.0f);
+                Splash2 = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 1.0f);
             }
         }
         else
@@ -104,10 +108,12 @@ public class PublisherSplash : MonoBehaviour
         {
             WWW www = new WWW(Splash3File);
             yield return www;
+            Texture2D texture = www.texture;
+            www.Dispose();
 
-            if (www.texture)
+            if (texture)
             {
-                Splash3 = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 1.0f);
+                Splash3 = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 1.0f);
             }
         }
         else

@@ -57,8 +57,9 @@ public class Main : MainBase
 
     public override void Awake()
     {
-        // Only the first instance is kept; later copies are destroyed.
-        if (_main == null)
+        // Only the first instance is kept; later copies are destroyed. The lazy getter may have
+        // found this one already.
+        if (_main == null || _main == this)
         {
             Screen.fullScreen = true;
             _main = this;

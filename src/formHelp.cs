@@ -79,9 +79,8 @@ public class formHelp : MonoBehaviour
         if (Tags.Count > 0)
         {
             MasterAudio.PlaySound("sfx_click");
-            // Shows the next page at the same local position and keeps the same completion
-            // callback.
-            Show(Tags.ToArray(), transform.localPosition.x, transform.localPosition.y, null, onCompleted);
+            // Shows the next page at the same position and keeps the same completion callback.
+            Show(Tags.ToArray(), transform.position.x, transform.position.y, null, onCompleted);
             return;
         }
 

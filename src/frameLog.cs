@@ -107,6 +107,7 @@ public class frameLog : MonoBehaviour
             if (webRequest.isNetworkError)
             {
                 Debug.Log("Error: " + webRequest.error);
+                labelLoading.text = "<color=red>Error</color><br>" + webRequest.error;
             }
             else
             {

@@ -14,7 +14,7 @@ namespace Game.Tests
         {
             StartToMenu();
             NewPlayer("Ann");
-            Do("click MainMenu/Play", "wait 4");
+            Do("click MainMenu/Play", "wait 5");
             Assert.Equal("Story, part 1.", Dialog());
             Do("click AquariumDialog", "click AquariumDialog");
             var label = GamePlayer.Find("AquariumDialog/labelDialogText").GetComponent<TMP_Text>();

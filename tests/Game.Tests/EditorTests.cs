@@ -25,6 +25,7 @@ namespace Game.Tests
             StartToMenu("--editor");
             NewPlayer("Ann");
             Assert.Contains("BoardEditor/labelLevelName: New", Do("click MainMenu/btLevelEditor", "wait 5", "show"));
+            Do("click BoardEditor/SaveAs", "click formSave/Buttons/2", "wait 1");
 
             // Each tool on a tab of its own: the kind, obstacle or mark it leaves there.
             var paint = new (string tool, int c, int l, string holds)[]
@@ -66,6 +67,9 @@ namespace Game.Tests
             Assert.Equal(tokens, Board.board.Info.AvailableTokens);
             foreach (var label in new[] { "labelLevelName: 3", "Box/labelQtde: x 1", "Token1/labelQtde: x 1", "labelMovimentsLimitValue: 101", "labelBackground: 2" })
                 Assert.Contains(label, loaded);
+            // Level 2 has no goals: none of level 3's stays on the widgets.
+            Assert.Contains("Token1/labelQtde: x 0", Do("click BoardEditor/Load", "click formLoad/Buttons/2", "wait 1", "show"));
+            Do("click BoardEditor/Load", "click formLoad/Buttons/3", "wait 1");
 
             Do("click BoardEditor/SaveAs", "click formSave/Buttons/4", "wait 1");
             Assert.Contains("labelLevelName: 3", Do("click BoardEditor/btPrior", "wait 1", "show"));

@@ -71,8 +71,10 @@ namespace Game.Tests
         [Fact]
         public void PlayersAreSelectedAndDeletedWithinTheirLimits()
         {
-            SaveWith("Ann", "Bo", "Cy");
+            SaveWith("Ann", "Bo", "Cy", "Dee");
             StartToMenu();
+            Do("click MainMenu/Players", "click formPlayers/Player4", "click formPlayers/btDelete", "click formDeletePlayer/DeletePlayerOk", "click formPlayers/Ok", "wait 1");
+            Assert.Equal("Ann", Main.main.Player.Name);
             Do("click MainMenu/Players", "click formPlayers/Player2", "click formPlayers/Ok", "wait 1");
             Assert.Equal("Bo", Main.main.Player.Name);
             Assert.Contains("\"activePlayerIndex\":1", SavedJson());
@@ -136,6 +138,10 @@ namespace Game.Tests
 
             Assert.Contains("scene: credits", Do("click MainMenu/Extras", "click formExtras/Credits", "wait 5", "show"));
             Assert.Contains("scene: mainmenu", Do("wait 25", "show"));
+            Do("click MainMenu/Extras", "click formExtras/Credits", "wait 5", "click Credits", "wait 5");
+            var menu = MainMenu.instance;
+            Assert.Contains("scene: mainmenu", Do("wait 20", "show"));
+            Assert.True(menu == MainMenu.instance);
         }
 
         [Fact]
