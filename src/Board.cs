@@ -476,15 +476,16 @@ public class Board : MonoBehaviour
             Token        token   = RandomToken();
 
             var saveCount = 0;
+            bool Unsuitable(Token t) => t == null || t.Aparecendo || t.Caindo || t.Info.TipoToken != TipoToken.Token;
             
             // Retries up to 10 times to find a plain token that is not appearing or falling. If
             // none is found, the power-up is returned to the pool and the move is still used up.
-            while ((token == null || token.Aparecendo || token.Caindo || token.Info.TipoToken != TipoToken.Token) && saveCount < 10)
+            while (Unsuitable(token) && saveCount < 10)
             {
                 saveCount++;
                 token = RandomToken();
             }
-            if (token && (token.Aparecendo || token.Caindo || token.Info.TipoToken != TipoToken.Token))
+            if (Unsuitable(token))
                 token = null;
 
             if (token)

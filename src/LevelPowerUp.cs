@@ -383,7 +383,7 @@ public class LevelPowerUp : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
             // Trapped tokens (any PresoPattern other than none) skip the shake and fade because
             // they are hit through Mata, not faded away.
-            if (ToKill[c] != null && ToKill[c].PresoPattern == TabObstacle.None) {
+            if (ToKill[c].PresoPattern == TabObstacle.None) {
                 ToKill[c].FadeOutWithTween(0.5f);
             }
         }

@@ -148,13 +148,10 @@ public class LevelPowerUpBar : MonoBehaviour
                                 //Shuffle
                                 GameUtils.Shuffle(TokensAfetados, new System.Random((int)Time.time));
                                 //Garantee target is shown as last
+                                // Wherever the shuffle put it, or if the grid scan missed it (its
+                                // cell counts as invisible or locked), the target goes last.
                                 TokensAfetados.Remove(TokenEmFoco);
-                                if (!TokensAfetados.Contains(TokenEmFoco))
-                                {
-                                    // Wherever the shuffle put it, or if the grid scan missed it
-                                    // (its cell counts as invisible or locked), the target goes last.
-                                    TokensAfetados.Add(TokenEmFoco);
-                                }
+                                TokensAfetados.Add(TokenEmFoco);
                             }
                             break;
                     }

@@ -39,8 +39,7 @@ public class LoadingScreen : MonoBehaviour
 
     public void ExitNow()
     {
-        // The reset comes first, so the UI stays blocked for half a second of the switch.
-        Main.main.BlockedUITickCount = 0;
+        // The UI stays blocked for half a second of the switch.
         Main.main.BlockedUITickCount = 0.5f;
         LoadingNow = false;
         async.allowSceneActivation = true;
